@@ -281,7 +281,7 @@ namespace Nyx
         /// <param name="variable"></param>
         /// <param name="parameters"></param>
         /// <returns></returns>
-        public static string GetResourceMsg(string variable, string[] parameters)
+        public static string GetResourceMsg(string variable, params string[] parameters)
         {
             if (variable == null)
                 throw new ArgumentNullException("variable", GuiHelper.GetResourceMsg("ArgumentNull"));
@@ -541,28 +541,28 @@ namespace Nyx
             // Precision value.
             switch (NyxMain.ConProfile.ProfileDBType)
             {
-                case NyxSettings.DBType.MySql:
+                case NyxSettings.DBType.MYSQL:
                     fieldnode.ToolTipText = String.Format(NyxMain.NyxCI,
                         "Index: {0}" + "\n" + "Name: {1}" + "\n" + "Type: {2}" + "\n" +
                         "Null: {3}" + "\n" + "Default: {4}" + "\n" + "Extra: {5}",
                         strTblDesc.HasIndex, strTblDesc.Name, strTblDesc.Type, strTblDesc.Null,
                         strTblDesc.DefaultValue, strTblDesc.Extra);
                     break;
-                case NyxSettings.DBType.Oracle:
+                case NyxSettings.DBType.ORACLE:
                     fieldnode.ToolTipText = String.Format(NyxMain.NyxCI,
                         "Index: {0}" + "\n" + "Name: {1}" + "\n" + "Type: {2}" + "\n" +
                         "Length: {3}" + "\n" + "Precision: {4}",
                         strTblDesc.HasIndex, strTblDesc.Name, strTblDesc.Type, strTblDesc.Lenght,
                         strTblDesc.Precision);
                     break;
-                case NyxSettings.DBType.MSSql:
+                case NyxSettings.DBType.MSSQL:
                     fieldnode.ToolTipText = String.Format(NyxMain.NyxCI,
                         "Index: {0}" + "\n" + "Name: {1}" + "\n" + "Type: {2}" + "\n" +
                         "Length: {3}" + "\n" + "Precision: {4}" + "\n" + "IsNullable: {5}",
                         strTblDesc.HasIndex, strTblDesc.Name, strTblDesc.Type, strTblDesc.Lenght,
                         strTblDesc.Precision, strTblDesc.Null);
                     break;
-                case NyxSettings.DBType.PgSql:
+                case NyxSettings.DBType.POSTGRESQL:
                     fieldnode.ToolTipText = String.Format(NyxMain.NyxCI,
                         "Index: {0}" + "\n" + "Name: {1}" + "\n" + "Type: {2}" + "\n" + "Length: {3}" +
                         "\n" + "Var. Length: {4}" + "\n" + "NotNull: {5}",
@@ -578,7 +578,7 @@ namespace Nyx
         /// <param name="uaSett"></param>
         /// <param name="dgv"></param>
         /// <returns></returns>
-        public static DataGridView DataGridViewFormat(NyxSettings.UserAppSettings uaSett, DataGridView dgv)
+        public static DataGridView DataGridViewFormat(NyxSettings.UserApplicationSettings uaSett, DataGridView dgv)
         {
             if (uaSett == null)
                 throw new ArgumentNullException("uaSett", GuiHelper.GetResourceMsg("ArgumentNull"));
@@ -717,16 +717,16 @@ namespace Nyx
         {
             switch (NyxMain.ConProfile.ProfileDBType)
             {
-                case NyxSettings.DBType.MySql:
+                case NyxSettings.DBType.MYSQL:
                     SetMySqlLView(lvTableDesc, lvIndexes, lvIndexDesc);
                     break;
-                case NyxSettings.DBType.Oracle:
+                case NyxSettings.DBType.ORACLE:
                     SetOracleLView(lvTableDesc, lvIndexes, lvIndexDesc);
                     break;
-                case NyxSettings.DBType.MSSql:
+                case NyxSettings.DBType.MSSQL:
                     SetMSSqlLView(lvTableDesc, lvIndexes, lvIndexDesc);
                     break;
-                case NyxSettings.DBType.PgSql:
+                case NyxSettings.DBType.POSTGRESQL:
                     SetPGSqlLView(lvTableDesc, lvIndexes, lvIndexDesc);
                     break;
             }

@@ -536,12 +536,12 @@ namespace Nyx.Classes {
 		{
 			switch(dbType)
 			{
-				case NyxSettings.DBType.ORACLE: return dbhorcl.GetName(index); break;
-				case NyxSettings.DBType.MYSQL: return dbhmysql.GetName(index); break;
-				case NyxSettings.DBType.MSSQL: return dbhmssql.GetName(index); break;
-				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetName(index); break;
+				case NyxSettings.DBType.ORACLE: return dbhorcl.GetString(index); break;
+				case NyxSettings.DBType.MYSQL: return dbhmysql.GetString(index); break;
+				case NyxSettings.DBType.MSSQL: return dbhmssql.GetString(index); break;
+				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetString(index); break;
 			}
-			return dbhmysql.GetName(index);
+			return dbhmysql.GetString(index);
 		}
 
 		public bool GetBoolean(int index)

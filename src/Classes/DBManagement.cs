@@ -138,7 +138,7 @@ namespace Nyx.Classes
                     }
                     break;
                 case NyxSettings.DBType.MSSQL:
-                case NyxSettings.DBType.PGSQL:
+                case NyxSettings.DBType.POSTGRESQL:
                     query = dbh.GetQuery(DBHelper.EnumGetQueryType.UserTriggers);
                     break;
                 // ODBC is named only to show that it falls into the unsupported path.
@@ -199,7 +199,7 @@ namespace Nyx.Classes
             switch (dbType)
             {
                 case NyxSettings.DBType.MYSQL:
-                case NyxSettings.DBType.PGSQL:
+                case NyxSettings.DBType.POSTGRESQL:
                     createStmItem = "ACTION_STATEMENT";
                     break;
                 case NyxSettings.DBType.ORACLE:
@@ -265,7 +265,7 @@ namespace Nyx.Classes
                     query = dbh.GetQuery(DBHelper.EnumGetQueryType.UserViews);
                     break;
                 case NyxSettings.DBType.ORACLE:
-                case NyxSettings.DBType.PGSQL:
+                case NyxSettings.DBType.POSTGRESQL:
                     if (userscope)
                     {
                         query = dbh.GetQuery(DBHelper.EnumGetQueryType.UserViews);
@@ -287,7 +287,7 @@ namespace Nyx.Classes
                     bool addSchema = false;
                     // Only the PostgreSQL all-views query returns the schema in column 1, so the
                     // prefix logic is limited to that case.
-                    if (!userscope && dbType == NyxSettings.DBType.PGSQL)
+                    if (!userscope && dbType == NyxSettings.DBType.POSTGRESQL)
                     {
                         addSchema = true;
                     }
@@ -519,7 +519,7 @@ namespace Nyx.Classes
                     errExc = new DBException(GuiHelper.GetResourceMsg("ViewGetDetailsErr"), dbh.ErrExc);
 
                     break;
-                case NyxSettings.DBType.PGSQL:
+                case NyxSettings.DBType.POSTGRESQL:
                     // GetViews may return PostgreSQL names as "schema.view". The prefix is removed
                     // because the detail query takes the bare view name. A dot at index 0 is left
                     // as it is, because of the > 0 check.
@@ -601,7 +601,7 @@ namespace Nyx.Classes
                         dbh.GetQuery(DBHelper.EnumGetQueryType.UserProcedures), 
                         new object[] { NyxMain.DBName });
                     break;
-                case NyxSettings.DBType.PGSQL:
+                case NyxSettings.DBType.POSTGRESQL:
                 case NyxSettings.DBType.MSSQL:
                     query = dbh.GetQuery(DBHelper.EnumGetQueryType.UserProcedures);
                     break;
@@ -695,7 +695,7 @@ namespace Nyx.Classes
                 case NyxSettings.DBType.MSSQL:
                     createStmItem = "ROUTINE_DEFINITION";
                     break;
-                case NyxSettings.DBType.PGSQL:
+                case NyxSettings.DBType.POSTGRESQL:
                     // The match is exact and case-sensitive, so the detail query must return a
                     // column named exactly "Source".
                     createStmItem = "Source";
@@ -765,7 +765,7 @@ namespace Nyx.Classes
                         query = dbh.GetQuery(DBHelper.EnumGetQueryType.AllTables);
                     }
                     break;
-                case NyxSettings.DBType.PGSQL:
+                case NyxSettings.DBType.POSTGRESQL:
                     if (userscope)
                     {
                         query = dbh.GetQuery(DBHelper.EnumGetQueryType.UserTables);
@@ -1200,7 +1200,7 @@ namespace Nyx.Classes
                     errExc = new DBException(GuiHelper.GetResourceMsg("TablesGetDetailsErr"), dbh.ErrExc);
 
                     return false;
-                case NyxSettings.DBType.PGSQL:
+                case NyxSettings.DBType.POSTGRESQL:
                     // The PostgreSQL branch runs only the column query. The index lists stay
                     // empty, so HasIndex is always empty for PostgreSQL.
                     if (dbh.ExecuteReader(queryCols))
@@ -1445,7 +1445,7 @@ namespace Nyx.Classes
                     errExc = new DBException(GuiHelper.GetResourceMsg("IndexesGetErr"), dbh.ErrExc);
 
                     return false;
-                case NyxSettings.DBType.PGSQL:
+                case NyxSettings.DBType.POSTGRESQL:
                     query = string.Format(NyxMain.NyxCI, dbh.GetQuery(DBHelper.EnumGetQueryType.Indexes),
                         new object[] { table });
 
@@ -1669,7 +1669,7 @@ namespace Nyx.Classes
                     break;
                 case NyxSettings.DBType.ORACLE:
                 case NyxSettings.DBType.MSSQL:
-                case NyxSettings.DBType.PGSQL:
+                case NyxSettings.DBType.POSTGRESQL:
                     if (!GetTables(out qTables, userscope, dbh))
                     {
                         errExc = new DBException(GuiHelper.GetResourceMsg("PreviewTablesRetrieveErr"), dbh.ErrExc);
@@ -2225,9 +2225,9 @@ namespace Nyx.Classes
                         {
                             if (dbh.Read())
                             {
-                                // Columns of the sp_spaceused row are read by position. Column 4
+                                // Columns of the sp_spaceused row are read by position. Column 1
                                 // is parsed as the row count, with -1 when it cannot be parsed.
-                                if (int.TryParse(dbh.GetValue(4).ToString(), out intVal))
+                                if (int.TryParse(dbh.GetValue(1).ToString(), out intVal))
                                 {
                                     tbs.Rows = intVal;
                                 }

@@ -60,12 +60,12 @@ namespace Nyx.Classes
 			switch (tblOpt.tblAction) {
 				case TableAction.TableAnalyze: {
 					switch (dbType) {
-						case DBType.MySql: {
+						case DBType.MYSQL: {
 							strQry.prefix = "ANALYZE TABLE `";
 							strQry.suffix = "`";
 							return true;
 						}
-						case DBType.Oracle: {
+						case DBType.ORACLE: {
 							strQry.prefix = "ANALYZE TABLE ";
 							// addOpt only changes the text for Oracle, here and for DROP TABLE;
 							// every other engine ignores it.
@@ -74,8 +74,8 @@ namespace Nyx.Classes
 							}
 							return true;
 						}
-						case DBType.Postgres:
-						case DBType.SqlServer: {
+						case DBType.POSTGRESQL:
+						case DBType.MSSQL: {
 							strQry.prefix = "ANALYZE TABLE ";
 							return true;
 						}
@@ -88,14 +88,14 @@ namespace Nyx.Classes
 				
 				case TableAction.TableCheck: {
 					switch (dbType) {
-						case DBType.MySql: {
+						case DBType.MYSQL: {
 							strQry.prefix = "CHECK TABLE `";
 							strQry.suffix = "`";
 							return true;
 						}
-						case DBType.Oracle:
-						case DBType.Postgres:
-						case DBType.SqlServer: {
+						case DBType.ORACLE:
+						case DBType.POSTGRESQL:
+						case DBType.MSSQL: {
 							strQry.prefix = "CHECK TABLE ";
 							return true;
 						}
@@ -108,20 +108,20 @@ namespace Nyx.Classes
 				
 				case TableAction.TableDrop: {
 					switch (dbType) {
-						case DBType.MySql: {
+						case DBType.MYSQL: {
 							strQry.prefix = "DROP TABLE `";
 							strQry.suffix = "`";
 							return true;
 						}
-						case DBType.Oracle: {
+						case DBType.ORACLE: {
 							strQry.prefix = "DROP TABLE ";
 							if (tblOpt.addOpt) {
 								strQry.suffix = " PURGE";
 							}
 							return true;
 						}
-						case DBType.Postgres:
-						case DBType.SqlServer: {
+						case DBType.POSTGRESQL:
+						case DBType.MSSQL: {
 							strQry.prefix = "DROP TABLE ";
 							return true;
 						}
@@ -134,14 +134,14 @@ namespace Nyx.Classes
 				
 				case TableAction.TableOptimize: {
 					switch (dbType) {
-						case DBType.MySql: {
+						case DBType.MYSQL: {
 							strQry.prefix = "OPTIMIZE TABLE `";
 							strQry.suffix = "`";
 							return true;
 						}
-						case DBType.Oracle:
-						case DBType.Postgres:
-						case DBType.SqlServer: {
+						case DBType.ORACLE:
+						case DBType.POSTGRESQL:
+						case DBType.MSSQL: {
 							strQry.prefix = "OPTIMIZE TABLE ";
 							return true;
 						}
@@ -154,14 +154,14 @@ namespace Nyx.Classes
 				
 				case TableAction.TableRepair: {
 					switch (dbType) {
-						case DBType.MySql: {
+						case DBType.MYSQL: {
 							strQry.prefix = "REPAIR TABLE `";
 							strQry.suffix = "`";
 							return true;
 						}
-						case DBType.Oracle:
-						case DBType.Postgres:
-						case DBType.SqlServer: {
+						case DBType.ORACLE:
+						case DBType.POSTGRESQL:
+						case DBType.MSSQL: {
 							strQry.prefix = "REPAIR TABLE ";
 							return true;
 						}
@@ -174,14 +174,14 @@ namespace Nyx.Classes
 				
 				case TableAction.TableTruncate: {
 					switch (dbType) {
-						case DBType.MySql: {
+						case DBType.MYSQL: {
 							strQry.prefix = "TRUNCATE TABLE `";
 							strQry.suffix = "`";
 							return true;
 						}
-						case DBType.Oracle:
-						case DBType.Postgres:
-						case DBType.SqlServer: {
+						case DBType.ORACLE:
+						case DBType.POSTGRESQL:
+						case DBType.MSSQL: {
 							strQry.prefix = "TRUNCATE TABLE ";
 							return true;
 						}
@@ -194,7 +194,7 @@ namespace Nyx.Classes
 				
 				case TableAction.FieldDrop: {
 					switch (dbType) {
-						case DBType.MySql: {
+						case DBType.MYSQL: {
 							// For column drops the table name sits inside the prefix and each
 							// listed object is a column, e.g. table t and column c give ALTER
 							// TABLE `t` DROP COLUMN `c`.
@@ -202,9 +202,9 @@ namespace Nyx.Classes
 							strQry.suffix = "`";
 							return true;
 						}
-						case DBType.Oracle:
-						case DBType.Postgres:
-						case DBType.SqlServer: {
+						case DBType.ORACLE:
+						case DBType.POSTGRESQL:
+						case DBType.MSSQL: {
 							// Outside MySQL the table name is inserted as given, with no quoting
 							// or escaping.
 							strQry.prefix = String.Format(NyxMain.NyxCI, "ALTER TABLE {0} DROP COLUMN ", tblOpt.table);
@@ -219,16 +219,16 @@ namespace Nyx.Classes
 				
 				case TableAction.IndexDrop: {
 					switch (dbType) {
-						case DBType.MySql: {
+						case DBType.MYSQL: {
 							strQry.prefix = "DROP INDEX `";
 							// MySQL needs the owning table after the index name, so the table goes
 							// into the suffix: DROP INDEX `i` ON `t`.
 							strQry.suffix = String.Format(NyxMain.NyxCI, "` ON `{0}`", EscapeMySqlName(tblOpt.table));
 							return true;
 						}
-						case DBType.Oracle:
-						case DBType.Postgres:
-						case DBType.SqlServer: {
+						case DBType.ORACLE:
+						case DBType.POSTGRESQL:
+						case DBType.MSSQL: {
 							// The index name is wrapped in double quotes for these engines, which
 							// makes it case-sensitive where the engine treats quoted identifiers
 							// that way.
@@ -245,14 +245,14 @@ namespace Nyx.Classes
 				
 				case TableAction.IndexRebuild: {
 					switch (dbType) {
-						case DBType.MySql: {
+						case DBType.MYSQL: {
 							strQry.prefix =  "ALTER INDEX `";
 							strQry.suffix = "` REBUILD";
 							return true;
 						}
-						case DBType.Oracle:
-						case DBType.Postgres:
-						case DBType.SqlServer: {
+						case DBType.ORACLE:
+						case DBType.POSTGRESQL:
+						case DBType.MSSQL: {
 							strQry.prefix =  "ALTER INDEX ";
 							strQry.suffix = " REBUILD";
 							return true;
@@ -266,14 +266,14 @@ namespace Nyx.Classes
 				
 				case TableAction.IndexAnalyze: {
 					switch (dbType) {
-						case DBType.MySql: {
+						case DBType.MYSQL: {
 							strQry.prefix =  "ANALYZE INDEX `";
 							strQry.suffix = "` VALIDATE STRUCTURE";
 							return true;
 						}
-						case DBType.Oracle:
-						case DBType.Postgres:
-						case DBType.SqlServer: {
+						case DBType.ORACLE:
+						case DBType.POSTGRESQL:
+						case DBType.MSSQL: {
 							strQry.prefix =  "ANALYZE INDEX ";
 							strQry.suffix = " VALIDATE STRUCTURE";
 							return true;
@@ -287,14 +287,14 @@ namespace Nyx.Classes
 				
 				case TableAction.ViewDrop: {
 					switch (dbType) {
-						case DBType.MySql: {
+						case DBType.MYSQL: {
 							strQry.prefix =  "DROP VIEW `";
 							strQry.suffix = "`";
 							return true;
 						}
-						case DBType.Oracle:
-						case DBType.Postgres:
-						case DBType.SqlServer: {
+						case DBType.ORACLE:
+						case DBType.POSTGRESQL:
+						case DBType.MSSQL: {
 							strQry.prefix =  "DROP VIEW ";
 							return true;
 						}
@@ -325,7 +325,7 @@ namespace Nyx.Classes
 				// objectList must not be null; an empty list runs nothing and returns true.
 				foreach (String iter in tblOpt.objectList) {
 					String objName = iter;
-					if (dbType == DBType.MySql) {
+					if (dbType == DBType.MYSQL) {
 						// Only MySQL names are escaped, matching the backtick quotes that only the
 						// MySQL prefixes and suffixes add.
 						objName = EscapeMySqlName(iter);

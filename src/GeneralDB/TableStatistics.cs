@@ -5,9 +5,7 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using Nyx.AppDialogs;
-using Nyx.Aspects.Classes;
 using Nyx.Classes;
-using Nyx.Controls;
 using NyxSettings;
 
 namespace Nyx.GeneralDB {
@@ -246,11 +244,11 @@ namespace Nyx.GeneralDB {
 
 			// Bei Oracle gibt es eine Besonderheit
 			dbh = new DBHelper(NyxMain.ConProfile.ProfileDBType);
-			// Only Oracle and MySQL add an extra column and widen the window to 465. Other
+			// Only MSSQL and Oracle add an extra column and widen the window to 465. Other
 			// database types leave this column unused.
 			var col = new DataGridViewTextBoxColumn();
 			switch (NyxMain.ConProfile.ProfileDBType) {
-				case DBType.Oracle:
+				case DBType.MSSQL:
 					_dgResult.Columns[2].HeaderText = "DataSize/IndexSize";
 					col.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
 					col.Width = 100;
@@ -259,7 +257,7 @@ namespace Nyx.GeneralDB {
 					_dgResult.Columns.Add(col);
 					Width = 465;
 					break;
-				case DBType.MySQL:
+				case DBType.ORACLE:
 					col.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
 					col.Width = 100;
 					col.HeaderText = "Tablefields";
@@ -338,16 +336,16 @@ namespace Nyx.GeneralDB {
 				// so the cast is reached only on that path.
 				foreach (TableStatistic stat in (Queue<TableStatistic>)strThrReturn.Data1) {
 					// The values added here must match the columns built in the constructor.
-					// Oracle and MySQL get a fourth column; every other database type keeps the
+					// MSSQL and Oracle get a fourth column; every other database type keeps the
 					// three designer columns.
 					switch (NyxMain.ConProfile.ProfileDBType) {
-						case DBType.Oracle:
+						case DBType.MSSQL:
 							_dgResult.Rows.Add(stat.Name, stat.Rows, stat.MSSize, stat.AddInfo);
 							break;
 						default:
 							_dgResult.Rows.Add(stat.Name, stat.Rows, stat.Size);
 							break;
-						case DBType.MySQL:
+						case DBType.ORACLE:
 							_dgResult.Rows.Add(stat.Name, stat.Rows, stat.Size, stat.FieldCount);
 							break;
 					}
@@ -369,7 +367,7 @@ namespace Nyx.GeneralDB {
 				_ssThrInf.Text = string.Format(NyxMain.NyxCI, "{0}Done.", _ssThrInf.Text);
 				return;
 			}
-			MessageHandler.ShowDialog(dbh.ErrExc, MessageHandler.EnumMsgType.Warning);
+			MessageHandler.ShowDialog(strThrReturn.DBException, MessageHandler.EnumMsgType.Warning);
 		}
 
 		private void _btClose_Click(object sender, EventArgs e) {

@@ -401,7 +401,7 @@ namespace Nyx.NyxOrcl
         /// <summary>
         /// The DBHelper.
         /// </summary>
-        private readonly DBHelper dbh = new DBHelper(NyxSettings.DBType.Oracle);
+        private readonly DBHelper dbh = new DBHelper(NyxSettings.DBType.ORACLE);
 
         /// <summary>
         /// The hashtable for default parameters.
