@@ -132,6 +132,7 @@ namespace Nyx
 			this._tscbObjType.Name = "_tscbObjType";
 			this._tscbObjType.DropDownStyle = ComboBoxStyle.DropDownList;
 			this._tscbObjType.Items.AddRange(new object[] { "Tables", "Views", "Procedures", "Triggers" });
+			this._tscbObjType.SelectedIndex = 0;
 			this._tscbObjType.SelectedIndexChanged += delegate { LoadObjects(); };
 			this._tsbAllScope.Name = "_tsbAllScope";
 			this._tsbAllScope.Text = "All schemas";
@@ -170,6 +171,8 @@ namespace Nyx
 			this._tsmiOrclOpt.Enabled = false;
 			this._scBrowser.Dock = DockStyle.Fill;
 			this._scBrowser.Name = "_scBrowser";
+			this._scBrowser.FixedPanel = FixedPanel.Panel1;
+			this._scBrowser.Size = new Size(890, 500);
 			this._scBrowser.SplitterDistance = 220;
 			this._scBrowser.Panel1.Controls.Add(this._lvObjects);
 			this._scBrowser.Panel2.Controls.Add(this._tcBrowserDet);
@@ -195,12 +198,14 @@ namespace Nyx
 			this._tpDesc.Text = "Description";
 			this._scDesc.Dock = DockStyle.Fill;
 			this._scDesc.Name = "_scDesc";
+			this._scDesc.Size = new Size(660, 470);
 			this._scDesc.Orientation = Orientation.Horizontal;
 			this._scDesc.SplitterDistance = 250;
 			this._scDesc.Panel1.Controls.Add(this._lvTableDesc);
 			this._scDesc.Panel2.Controls.Add(this._scIndex);
 			this._scIndex.Dock = DockStyle.Fill;
 			this._scIndex.Name = "_scIndex";
+			this._scIndex.Size = new Size(660, 210);
 			this._scIndex.SplitterDistance = 330;
 			this._scIndex.Panel1.Controls.Add(this._lvIndexes);
 			this._scIndex.Panel2.Controls.Add(this._lvIndexDesc);
@@ -226,6 +231,7 @@ namespace Nyx
 			this._tpDetails.Text = "Details";
 			this._scDetails.Dock = DockStyle.Fill;
 			this._scDetails.Name = "_scDetails";
+			this._scDetails.Size = new Size(660, 470);
 			this._scDetails.Orientation = Orientation.Horizontal;
 			this._scDetails.SplitterDistance = 200;
 			this._scDetails.Panel1.Controls.Add(this._lvDetails);
@@ -247,6 +253,8 @@ namespace Nyx
 			this._tpPreview.Text = "Preview";
 			this._scPreview.Dock = DockStyle.Fill;
 			this._scPreview.Name = "_scPreview";
+			this._scPreview.FixedPanel = FixedPanel.Panel1;
+			this._scPreview.Size = new Size(890, 500);
 			this._scPreview.SplitterDistance = 220;
 			this._scPreview.Panel1.Controls.Add(this._lvPrvObjects);
 			this._scPreview.Panel1.Controls.Add(this._lbPrvColumns);

@@ -67,6 +67,7 @@ namespace Nyx
 			ApplySettings();
 			FillProfiles();
 			FillBookmarks();
+			ShowConnection();
 		}
 
 		private void NyxMain_Shown(object sender, EventArgs e)
@@ -112,7 +113,10 @@ namespace Nyx
 			Language oldLang = UASett.Language;
 			if (SettingsDialog.ShowSettings() != DialogResult.OK)
 				return;
+			// The files move with their SaveScope settings.
 			SaveUserSettings();
+			SaveProfiles();
+			SaveBookmarks();
 			SettingsChanged(this, new SettingsChangedEventArgs() { SettingsType = SettingsType.FontColor });
 			ControlApp(this, new ControlAppEventArgs() { RestartApp = oldLang != UASett.Language });
 		}
@@ -211,7 +215,10 @@ namespace Nyx
 				Queue<string> qDbs;
 				DBManagement dbm = new DBManagement(prf.ProfileDBType);
 				if (dbm.GetDatabases(out qDbs, dbh))
+				{
 					_tscbDatabases.Items.AddRange(qDbs.ToArray());
+					_tscbDatabases.SelectedItem = DBName;
+				}
 				else
 					MessageHandler.ShowDialog(dbm.ErrExc, MessageHandler.EnumMsgType.Warning);
 			}
@@ -247,7 +254,6 @@ namespace Nyx
 			_sslProfile.Text = string.Format(NyxCI, "{0}: {1}", GuiHelper.GetResourceMsg("NS_ConnectedHl"), ConProfile.ProfileName);
 			_sslDBVersion.Text = DBVersion;
 			_sslDBName.Text = DBName;
-			_tscbDatabases.Text = DBName;
 		}
 
 		/// <summary>

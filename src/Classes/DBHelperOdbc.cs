@@ -217,7 +217,7 @@ namespace Nyx.Classes
 		{
 			OdbcCommand dbCmd = new OdbcCommand(qry, dbCon);
 			try {
-				dbCmd.ExecuteNonQuery();
+				recordsAffected = dbCmd.ExecuteNonQuery();
 			} catch (InvalidOperationException e) {
 				errExc = new DBException(e.Message.ToString(), e);
 				return false;

@@ -488,7 +488,7 @@ namespace Nyx.Classes
 					return "SELECT tgname FROM pg_trigger WHERE NOT tgisinternal ORDER BY tgname";
 				// "ACTION_STATEMENT" is the create statement
 				case DBHelper.EnumGetQueryType.TriggerDetails:
-					return "SELECT t.tgname AS \"TRIGGER_NAME\", c.relname AS \"EVENT_OBJECT_TABLE\", t.tgfoid::regproc AS \"ACTION_FUNCTION\", "
+					return "SELECT t.tgname AS \"TRIGGER_NAME\", c.relname AS \"EVENT_OBJECT_TABLE\", t.tgfoid::regproc::text AS \"ACTION_FUNCTION\", "
 						+ "pg_get_triggerdef(t.oid) AS \"ACTION_STATEMENT\" FROM pg_trigger t JOIN pg_class c ON c.oid = t.tgrelid WHERE t.tgname = '{0}'";
 				case DBHelper.EnumGetQueryType.UserProcedures:
 					return "SELECT p.proname FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace WHERE n.nspname = ANY (current_schemas(false)) ORDER BY p.proname";

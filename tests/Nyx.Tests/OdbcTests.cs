@@ -39,6 +39,7 @@ namespace Nyx.Tests
 			Assert.True(dbh.ExecuteNonQuery("CREATE TABLE IF NOT EXISTS odbc_t (drv varchar(64))"));
 			Assert.True(dbh.ExecuteNonQuery("DELETE FROM odbc_t WHERE drv = '" + driver + "'"));
 			Assert.True(dbh.ExecuteNonQuery("INSERT INTO odbc_t VALUES ('" + driver + "')"));
+			Assert.Equal(1, dbh.RecordsAffected);
 			DataSet ds = new DataSet();
 			Assert.True(dbh.FillDS("SELECT drv FROM odbc_t WHERE drv = '" + driver + "'", ref ds));
 			Assert.Equal(driver, Assert.Single(ds.Tables[0].Rows.Cast<DataRow>())["drv"]);

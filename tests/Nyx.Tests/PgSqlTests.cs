@@ -9,9 +9,8 @@ using Xunit;
 
 namespace Nyx.Tests
 {
-	// PostgreSQL through DBHelper and DBManagement, on tables pgt_* that each test makes anew in
-	// nyxtest. The collection keeps it apart from other classes that set NyxMain's statics.
-	[Collection("NyxMain")]
+	// PostgreSQL through DBHelper and DBManagement, on objects pgt_* that each test makes anew in
+	// nyxtest.
 	public class PgSqlTests : IDisposable
 	{
 		const string Setup = @"DROP TABLE IF EXISTS pgt_item CASCADE; DROP FUNCTION IF EXISTS pgt_fn() CASCADE;
