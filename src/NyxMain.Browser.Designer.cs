@@ -13,7 +13,7 @@ namespace Nyx
 		private ToolStripComboBox _tscbObjType;
 		private ToolStripButton _tsbAllScope;
 		private ToolStripButton _tsbRefresh;
-		private ToolStripTextBox _tstbFilter;
+		private TextBox _tbFilter;
 		private ToolStripButton _tsbCheckAll;
 		private ToolStripButton _tsbCheckNone;
 		private ToolStripButton _tsbCheckInvert;
@@ -34,8 +34,7 @@ namespace Nyx
 		private TextBox _tbCreateStm;
 		private TabPage _tpPreview;
 		private SplitContainer _scPreview;
-		private ToolStrip _tsPrvObjects;
-		private ToolStripTextBox _tstbPrvFilter;
+		private TextBox _tbPrvFilter;
 		private ListView _lvPrvObjects;
 		private ListBox _lbPrvColumns;
 		private ToolStrip _tsPreview;
@@ -45,7 +44,7 @@ namespace Nyx
 		private ToolStripButton _tsbPrvLast;
 		private ToolStripComboBox _tscbPrvRows;
 		private ToolStripLabel _tslPrvInfo;
-		private ToolStripTextBox _tstbPrvWhere;
+		private TextBox _tbPrvWhere;
 		private ToolStripButton _tsbPrvFilter;
 		private ToolStripButton _tsbPrvCommit;
 		private DataGridView _dgvPreview;
@@ -61,7 +60,7 @@ namespace Nyx
 			this._tscbObjType = new ToolStripComboBox();
 			this._tsbAllScope = new ToolStripButton();
 			this._tsbRefresh = new ToolStripButton();
-			this._tstbFilter = new ToolStripTextBox();
+			this._tbFilter = new TextBox();
 			this._tsbCheckAll = new ToolStripButton();
 			this._tsbCheckNone = new ToolStripButton();
 			this._tsbCheckInvert = new ToolStripButton();
@@ -82,8 +81,7 @@ namespace Nyx
 			this._tbCreateStm = new TextBox();
 			this._tpPreview = new TabPage();
 			this._scPreview = new SplitContainer();
-			this._tsPrvObjects = new ToolStrip();
-			this._tstbPrvFilter = new ToolStripTextBox();
+			this._tbPrvFilter = new TextBox();
 			this._lvPrvObjects = new ListView();
 			this._lbPrvColumns = new ListBox();
 			this._tsPreview = new ToolStrip();
@@ -93,7 +91,7 @@ namespace Nyx
 			this._tsbPrvLast = new ToolStripButton();
 			this._tscbPrvRows = new ToolStripComboBox();
 			this._tslPrvInfo = new ToolStripLabel();
-			this._tstbPrvWhere = new ToolStripTextBox();
+			this._tbPrvWhere = new TextBox();
 			this._tsbPrvFilter = new ToolStripButton();
 			this._tsbPrvCommit = new ToolStripButton();
 			this._dgvPreview = new DataGridView();
@@ -126,7 +124,7 @@ namespace Nyx
 			this._tpBrowser.Name = "_tpBrowser";
 			this._tpBrowser.Text = "Browser";
 			this._tsBrowser.Items.AddRange(new ToolStripItem[] { this._tscbObjType, this._tsbAllScope, this._tsbRefresh,
-				new ToolStripSeparator(), new ToolStripLabel("Filter"), this._tstbFilter, new ToolStripSeparator(),
+				new ToolStripSeparator(),
 				this._tsbCheckAll, this._tsbCheckNone, this._tsbCheckInvert, new ToolStripSeparator(), this._tsddbActions });
 			this._tsBrowser.Name = "_tsBrowser";
 			this._tscbObjType.Name = "_tscbObjType";
@@ -141,8 +139,6 @@ namespace Nyx
 			this._tsbRefresh.Name = "_tsbRefresh";
 			this._tsbRefresh.Text = "Refresh";
 			this._tsbRefresh.Click += delegate { LoadObjects(); };
-			this._tstbFilter.Name = "_tstbFilter";
-			this._tstbFilter.TextChanged += delegate { FilterObjects(); };
 			this._tsbCheckAll.Name = "_tsbCheckAll";
 			this._tsbCheckAll.Text = "All";
 			this._tsbCheckAll.Tag = GuiHelper.EnumLVSelection.Select;
@@ -175,7 +171,10 @@ namespace Nyx
 			this._scBrowser.Size = new Size(890, 500);
 			this._scBrowser.SplitterDistance = 220;
 			this._scBrowser.Panel1.Controls.Add(this._lvObjects);
+			this._scBrowser.Panel1.Controls.Add(TextRow("Filter", this._tbFilter));
 			this._scBrowser.Panel2.Controls.Add(this._tcBrowserDet);
+			this._tbFilter.Name = "_tbFilter";
+			this._tbFilter.TextChanged += delegate { FilterObjects(); };
 			this._lvObjects.Dock = DockStyle.Fill;
 			this._lvObjects.Name = "_lvObjects";
 			this._lvObjects.View = View.Details;
@@ -183,13 +182,14 @@ namespace Nyx
 			this._lvObjects.FullRowSelect = true;
 			this._lvObjects.HideSelection = false;
 			this._lvObjects.MultiSelect = false;
-			this._lvObjects.Columns.Add("Name", 200);
+			this._lvObjects.Columns.Add("Name", 180);
 			this._lvObjects.ColumnClick += new ColumnClickEventHandler(this._lvSort_ColumnClick);
 			this._lvObjects.SelectedIndexChanged += new System.EventHandler(this._lvObjects_SelectedIndexChanged);
 			this._tcBrowserDet.Controls.Add(this._tpDesc);
 			this._tcBrowserDet.Controls.Add(this._tpDetails);
 			this._tcBrowserDet.Dock = DockStyle.Fill;
 			this._tcBrowserDet.Name = "_tcBrowserDet";
+			this._tcBrowserDet.Size = new Size(670, 500);
 			// 
 			// _tpDesc: the table's columns above, its indexes and an index's columns below
 			// 
@@ -205,6 +205,7 @@ namespace Nyx
 			this._scDesc.Panel2.Controls.Add(this._scIndex);
 			this._scIndex.Dock = DockStyle.Fill;
 			this._scIndex.Name = "_scIndex";
+			this._scIndex.FixedPanel = FixedPanel.Panel1;
 			this._scIndex.Size = new Size(660, 210);
 			this._scIndex.SplitterDistance = 330;
 			this._scIndex.Panel1.Controls.Add(this._lvIndexes);
@@ -258,20 +259,19 @@ namespace Nyx
 			this._scPreview.SplitterDistance = 220;
 			this._scPreview.Panel1.Controls.Add(this._lvPrvObjects);
 			this._scPreview.Panel1.Controls.Add(this._lbPrvColumns);
-			this._scPreview.Panel1.Controls.Add(this._tsPrvObjects);
+			this._scPreview.Panel1.Controls.Add(TextRow("Filter", this._tbPrvFilter));
 			this._scPreview.Panel2.Controls.Add(this._dgvPreview);
+			this._scPreview.Panel2.Controls.Add(TextRow("WHERE", this._tbPrvWhere));
 			this._scPreview.Panel2.Controls.Add(this._tsPreview);
-			this._tsPrvObjects.Items.AddRange(new ToolStripItem[] { new ToolStripLabel("Filter"), this._tstbPrvFilter });
-			this._tsPrvObjects.Name = "_tsPrvObjects";
-			this._tstbPrvFilter.Name = "_tstbPrvFilter";
-			this._tstbPrvFilter.TextChanged += delegate { FilterPrvObjects(); };
+			this._tbPrvFilter.Name = "_tbPrvFilter";
+			this._tbPrvFilter.TextChanged += delegate { FilterPrvObjects(); };
 			this._lvPrvObjects.Dock = DockStyle.Fill;
 			this._lvPrvObjects.Name = "_lvPrvObjects";
 			this._lvPrvObjects.View = View.Details;
 			this._lvPrvObjects.FullRowSelect = true;
 			this._lvPrvObjects.HideSelection = false;
 			this._lvPrvObjects.MultiSelect = false;
-			this._lvPrvObjects.Columns.Add("Name", 140);
+			this._lvPrvObjects.Columns.Add("Name", 120);
 			this._lvPrvObjects.Columns.Add("Type", 60);
 			this._lvPrvObjects.ColumnClick += new ColumnClickEventHandler(this._lvSort_ColumnClick);
 			this._lvPrvObjects.SelectedIndexChanged += new System.EventHandler(this._lvPrvObjects_SelectedIndexChanged);
@@ -279,8 +279,7 @@ namespace Nyx
 			this._lbPrvColumns.Height = 150;
 			this._lbPrvColumns.Name = "_lbPrvColumns";
 			this._tsPreview.Items.AddRange(new ToolStripItem[] { this._tsbPrvFirst, this._tsbPrvPrev, this._tsbPrvNext, this._tsbPrvLast,
-				this._tscbPrvRows, this._tslPrvInfo, new ToolStripSeparator(), new ToolStripLabel("WHERE"), this._tstbPrvWhere,
-				this._tsbPrvFilter, new ToolStripSeparator(), this._tsbPrvCommit });
+				this._tscbPrvRows, this._tslPrvInfo, new ToolStripSeparator(), this._tsbPrvFilter, new ToolStripSeparator(), this._tsbPrvCommit });
 			this._tsPreview.Name = "_tsPreview";
 			this._tsbPrvFirst.Name = "_tsbPrvFirst";
 			this._tsbPrvFirst.Text = "|<";
@@ -301,8 +300,7 @@ namespace Nyx
 			this._tscbPrvRows.Size = new Size(60, 25);
 			this._tscbPrvRows.ToolTipText = "Rows per page";
 			this._tslPrvInfo.Name = "_tslPrvInfo";
-			this._tstbPrvWhere.Name = "_tstbPrvWhere";
-			this._tstbPrvWhere.Size = new Size(200, 25);
+			this._tbPrvWhere.Name = "_tbPrvWhere";
 			this._tsbPrvFilter.Name = "_tsbPrvFilter";
 			this._tsbPrvFilter.Text = "Filter";
 			this._tsbPrvFilter.Click += delegate { PreviewInit(DatabaseAction.PreviewFilter); };

@@ -34,9 +34,6 @@ namespace Nyx
 		partial void InitBrowser()
 		{
 			InitializeBrowser();
-			_lvObjects.ListViewItemSorter = new ListViewColumnSorter();
-			_lvDetails.ListViewItemSorter = new ListViewColumnSorter();
-			_lvPrvObjects.ListViewItemSorter = new ListViewColumnSorter();
 		}
 
 		/// <summary>
@@ -87,9 +84,28 @@ namespace Nyx
 			return strThrReturn.DBException != null;
 		}
 
+		/// <summary>
+		/// A text box with its label to the left, as a row docked at the top (a ToolStripTextBox
+		/// gets no width under Mono).
+		/// </summary>
+		private static Panel TextRow(string label, TextBox tb)
+		{
+			Panel pnl = new Panel() { Dock = DockStyle.Top, Height = tb.PreferredHeight };
+			tb.Dock = DockStyle.Fill;
+			pnl.Controls.Add(tb);
+			pnl.Controls.Add(new Label() { Text = label, Dock = DockStyle.Left, AutoSize = true, TextAlign = System.Drawing.ContentAlignment.MiddleLeft });
+			return pnl;
+		}
+
+		/// <summary>
+		/// The sorter is set on the first click: unsorted, it takes every pair as equal, and the
+		/// list view's sort would shuffle the items.
+		/// </summary>
 		private void _lvSort_ColumnClick(object sender, ColumnClickEventArgs e)
 		{
 			ListView lv = (ListView)sender;
+			if (lv.ListViewItemSorter == null)
+				lv.ListViewItemSorter = new ListViewColumnSorter();
 			GuiHelper.ListViewSort(lv, (ListViewColumnSorter)lv.ListViewItemSorter, e.Column);
 		}
 
@@ -116,7 +132,7 @@ namespace Nyx
 		private void FilterObjects()
 		{
 			_lvObjects.Items.Clear();
-			_lvObjects.Items.AddRange(Array.ConvertAll(GuiHelper.FilterList(_tstbFilter.Text, objNames), GuiHelper.BuildListViewItem));
+			_lvObjects.Items.AddRange(Array.ConvertAll(GuiHelper.FilterList(_tbFilter.Text, objNames), GuiHelper.BuildListViewItem));
 		}
 
 		private void _tsbCheck_Click(object sender, EventArgs e)
@@ -297,7 +313,7 @@ namespace Nyx
 		private void FilterPrvObjects()
 		{
 			_lvPrvObjects.Items.Clear();
-			foreach (PreviewObject po in GuiHelper.FilterList(_tstbPrvFilter.Text, prvObjects))
+			foreach (PreviewObject po in GuiHelper.FilterList(_tbPrvFilter.Text, prvObjects))
 				_lvPrvObjects.Items.Add(GuiHelper.BuildListViewItem(po.Name, po.Type));
 		}
 
@@ -306,7 +322,7 @@ namespace Nyx
 			if (_lvPrvObjects.SelectedItems.Count != 1)
 				return;
 			prvQry = new PreviewQuery() { Table = _lvPrvObjects.SelectedItems[0].Text };
-			_tstbPrvWhere.Clear();
+			_tbPrvWhere.Clear();
 			PreviewInit(DatabaseAction.PreviewInit);
 		}
 
@@ -319,7 +335,7 @@ namespace Nyx
 				return;
 			prvQry.RowStart = 0;
 			prvQry.RowsPerPage = int.Parse(_tscbPrvRows.Text, NyxCI);
-			prvQry.WhereStm = _tstbPrvWhere.Text;
+			prvQry.WhereStm = _tbPrvWhere.Text;
 			StartThread(thr.InitPreview, new DBThreadStartParam() { Obj = prvQry, ThrAction = action }, PreviewInitDone);
 		}
 
@@ -369,7 +385,9 @@ namespace Nyx
 		{
 			if (dbh == null || dsPreview == null)
 				return;
+			// The grid's edit ends, then the row's, so the DataRow takes the new values.
 			_dgvPreview.EndEdit();
+			BindingContext[_dgvPreview.DataSource].EndCurrentEdit();
 			if (dbh.AlternateDGridUpdate(prvQry.Table, dsPreview))
 				_sslInfo.Text = GuiHelper.GetResourceMsg("DataSetAltUpdate");
 			else

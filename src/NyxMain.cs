@@ -202,7 +202,8 @@ namespace Nyx
 				return;
 			}
 			dbh = newDbh;
-			DBVersion = dbh.ServerVersion;
+			// The engine comes first, so the MySQL code finds the major version at character 7.
+			DBVersion = string.Format(NyxCI, "{0}: {1}", prf.ProfileDBType, dbh.ServerVersion);
 			DBName = prf.ProfileDB;
 			_tsbConnect.Enabled = false;
 			_tsbDisconnect.Enabled = true;

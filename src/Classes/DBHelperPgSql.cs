@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
-using System.Threading;
 using Npgsql;
-using Nyx.AppDialogs;
 using Nyx.Classes;
 using NyxSettings;
 
@@ -118,12 +116,10 @@ namespace Nyx.Classes
 			// run before reconnecting.
 			dbCon = new NpgsqlConnection(connString);
 			
+			// No StateChange handler is hooked: this ConnectDB takes no eventStateChanged flag.
 			try {
 				dbCon.Open();
 				this.serverVersion = dbCon.ServerVersion;
-				// ConnectDB takes no eventStateChanged flag here, so the handler is always hooked;
-				// it aborts the current thread whenever the connection closes.
-				dbCon.StateChange += new System.Data.StateChangeEventHandler(dbCon_StateChange);
 			} catch (NpgsqlException e) {
 				if (dbCon != null) {
 					if (dbCon.State == ConnectionState.Open) {
@@ -144,8 +140,6 @@ namespace Nyx.Classes
 			try {
 				// close connection
 				if (dbCon != null) {
-					// The handler goes first, so closing here does not abort the thread.
-					dbCon.StateChange -= new System.Data.StateChangeEventHandler(dbCon_StateChange);
 					if (dbCon.State == ConnectionState.Open) {
 						dbCon.Close();
 					}
@@ -182,20 +176,6 @@ namespace Nyx.Classes
 				return true;
 			}
 			return false;
-		}
-
-		// ==============================================
-		// funkce provedená při změně na aktuálním spojení
-		// ==============================================
-		private void dbCon_StateChange(object sender, System.Data.StateChangeEventArgs e)
-		{
-			NpgsqlConnection o = (NpgsqlConnection) sender;
-			if (o.State == ConnectionState.Closed) {
-				errExc = new DBException(GuiHelper.GetResourceMsg("ErrConnectionClosed"));
-				MessageHandler.ShowDialog(GuiHelper.GetResourceMsg("ErrConnectionClosed"), MessageHandler.EnumMsgType.Warning);
-				Thread.CurrentThread.Abort();
-			}
-			
 		}
 
 		// ==============================================

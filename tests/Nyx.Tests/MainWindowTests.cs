@@ -37,7 +37,7 @@ namespace Nyx.Tests
 		public void Dispose()
 		{
 			if (frm != null)
-				frm.Dispose();
+				frm.Close();
 			Directory.Delete(home, true);
 		}
 
@@ -112,7 +112,7 @@ namespace Nyx.Tests
 			Assert.Equal("nyx", NyxCrypt.DecryptPasw(((ProfileSettings)NyxMain.HTProfiles["maria"]).ProfilePasw));
 			Start();
 			Assert.Equal("maria", NyxMain.ConProfile.ProfileName);
-			Assert.StartsWith("5.5.5-10.", NyxMain.DBVersion);
+			Assert.StartsWith("MYSQL: 5.5.5-10.", NyxMain.DBVersion);
 			Assert.Equal("nyxtest", NyxMain.DBName);
 			Assert.Equal("2", Get<ToolStripComboBox>(frm, "_tscbLimit").Text);
 			Assert.Contains("nyxtest", Get<ToolStripComboBox>(frm, "_tscbDatabases").Items.Cast<object>().Select(o => o.ToString()));
@@ -164,7 +164,7 @@ namespace Nyx.Tests
 			Get<TextBox>(frm, "_tbSql").Text = "SELECT 1";
 			OnDialog<BookmarkCatHelper>(f => { Get<TextBox>(f, "_tbName").Text = "one"; Get<ComboBox>(f, "_cbCats").SelectedItem = "reports"; OkDialog(f); });
 			Click(frm, "_tsbBmAdd");
-			frm.Dispose();
+			frm.Close();
 			NyxMain.LoadSettings();
 			Start();
 			TreeView tv = Get<TreeView>(frm, "_tvBookmarks");

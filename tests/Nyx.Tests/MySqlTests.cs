@@ -41,7 +41,7 @@ namespace Nyx.Tests
 			dbh = fx.Dbh;
 			NyxMain.ConProfile = fx.Prf;
 			NyxMain.DBName = "nyxtest";
-			NyxMain.DBVersion = dbh.ServerVersion;
+			NyxMain.DBVersion = "MYSQL: " + dbh.ServerVersion;
 		}
 
 		[Fact]
@@ -50,7 +50,7 @@ namespace Nyx.Tests
 			Assert.StartsWith("5.5.5-10.", dbh.ServerVersion);
 			Queue<string> q;
 			Assert.True(dbm.GetDatabases(out q, dbh)); Assert.Contains("nyxtest", q);
-			Assert.True(dbm.GetTables(out q, true, dbh)); Assert.Contains("mys_items", q);
+			Assert.True(dbm.GetTables(out q, true, dbh)); Assert.Contains("mys_items", q); Assert.DoesNotContain("mys_view", q);
 			Assert.True(dbm.GetViews(out q, true, dbh)); Assert.Equal(new[] { "mys_view" }, q.Where(n => n.StartsWith("mys_")));
 			Assert.True(dbm.GetProcedures(out q, true, dbh)); Assert.Contains("mys_proc", q);
 			Assert.True(dbm.GetTriggers(out q, true, dbh)); Assert.Contains("mys_trg", q);
@@ -91,6 +91,7 @@ namespace Nyx.Tests
 			List<PreviewObject> lpo;
 			Assert.True(dbm.PreviewGetObjects(true, dbh, out lpo));
 			Assert.Contains(lpo, o => o.Name == "mys_items" && o.Type == "Table");
+			Assert.Contains(lpo, o => o.Name == "mys_view" && o.Type == "View");
 			PreviewQuery pq = new PreviewQuery { Table = "mys_items", RowsPerPage = 2 };
 			int rows; DataSet ds; Queue<string> fields;
 			Assert.True(dbm.PreviewInit(pq, out rows, out ds, out fields, dbh, DatabaseAction.PreviewInit));
