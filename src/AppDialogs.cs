@@ -55,9 +55,12 @@ namespace Nyx.AppDialogs
 			ShowDialog(msg, msgType);
 		}
 
+		/// <summary>
+		/// The inner exception, e.g. the server's reason, follows the message.
+		/// </summary>
 		public static void ShowDialog(Exception exc, EnumMsgType msgType)
 		{
-			ShowDialog(exc == null ? String.Empty : exc.Message, msgType);
+			ShowDialog(exc == null ? String.Empty : exc.Message, exc == null ? null : exc.InnerException, msgType);
 		}
 	}
 

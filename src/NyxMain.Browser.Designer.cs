@@ -25,7 +25,6 @@ namespace Nyx
 		private TabPage _tpDesc;
 		private SplitContainer _scDesc;
 		private ListView _lvTableDesc;
-		private SplitContainer _scIndex;
 		private ListView _lvIndexes;
 		private ListView _lvIndexDesc;
 		private TabPage _tpDetails;
@@ -72,7 +71,6 @@ namespace Nyx
 			this._tpDesc = new TabPage();
 			this._scDesc = new SplitContainer();
 			this._lvTableDesc = new ListView();
-			this._scIndex = new SplitContainer();
 			this._lvIndexes = new ListView();
 			this._lvIndexDesc = new ListView();
 			this._tpDetails = new TabPage();
@@ -124,8 +122,7 @@ namespace Nyx
 			this._tpBrowser.Name = "_tpBrowser";
 			this._tpBrowser.Text = "Browser";
 			this._tsBrowser.Items.AddRange(new ToolStripItem[] { this._tscbObjType, this._tsbAllScope, this._tsbRefresh,
-				new ToolStripSeparator(),
-				this._tsbCheckAll, this._tsbCheckNone, this._tsbCheckInvert, new ToolStripSeparator(), this._tsddbActions });
+				new ToolStripSeparator(), this._tsbCheckAll, this._tsbCheckNone, this._tsbCheckInvert, new ToolStripSeparator(), this._tsddbActions });
 			this._tsBrowser.Name = "_tsBrowser";
 			this._tscbObjType.Name = "_tscbObjType";
 			this._tscbObjType.DropDownStyle = ComboBoxStyle.DropDownList;
@@ -175,13 +172,8 @@ namespace Nyx
 			this._scBrowser.Panel2.Controls.Add(this._tcBrowserDet);
 			this._tbFilter.Name = "_tbFilter";
 			this._tbFilter.TextChanged += delegate { FilterObjects(); };
-			this._lvObjects.Dock = DockStyle.Fill;
 			this._lvObjects.Name = "_lvObjects";
-			this._lvObjects.View = View.Details;
 			this._lvObjects.CheckBoxes = true;
-			this._lvObjects.FullRowSelect = true;
-			this._lvObjects.HideSelection = false;
-			this._lvObjects.MultiSelect = false;
 			this._lvObjects.Columns.Add("Name", 180);
 			this._lvObjects.ColumnClick += new ColumnClickEventHandler(this._lvSort_ColumnClick);
 			this._lvObjects.SelectedIndexChanged += new System.EventHandler(this._lvObjects_SelectedIndexChanged);
@@ -202,15 +194,10 @@ namespace Nyx
 			this._scDesc.Orientation = Orientation.Horizontal;
 			this._scDesc.SplitterDistance = 250;
 			this._scDesc.Panel1.Controls.Add(this._lvTableDesc);
-			this._scDesc.Panel2.Controls.Add(this._scIndex);
-			this._scIndex.Dock = DockStyle.Fill;
-			this._scIndex.Name = "_scIndex";
-			this._scIndex.FixedPanel = FixedPanel.Panel1;
-			this._scIndex.Size = new Size(660, 210);
-			this._scIndex.SplitterDistance = 330;
-			this._scIndex.Panel1.Controls.Add(this._lvIndexes);
-			this._scIndex.Panel2.Controls.Add(this._lvIndexDesc);
-			foreach (ListView lv in new ListView[] { this._lvTableDesc, this._lvIndexes, this._lvIndexDesc, this._lvDetails })
+			this._scDesc.Panel2.Controls.Add(this._lvIndexes);
+			this._scDesc.Panel2.Controls.Add(this._lvIndexDesc);
+			// Every list view shows details, selects whole rows and one at a time.
+			foreach (ListView lv in new ListView[] { this._lvObjects, this._lvTableDesc, this._lvIndexes, this._lvIndexDesc, this._lvDetails, this._lvPrvObjects })
 			{
 				lv.Dock = DockStyle.Fill;
 				lv.View = View.Details;
@@ -224,6 +211,8 @@ namespace Nyx
 			this._lvIndexes.CheckBoxes = true;
 			this._lvIndexes.SelectedIndexChanged += new System.EventHandler(this._lvIndexes_SelectedIndexChanged);
 			this._lvIndexDesc.Name = "_lvIndexDesc";
+			this._lvIndexDesc.Dock = DockStyle.Right;
+			this._lvIndexDesc.Width = 330;
 			// 
 			// _tpDetails: a view's, procedure's or trigger's detail pairs above, its create statement below
 			// 
@@ -265,12 +254,7 @@ namespace Nyx
 			this._scPreview.Panel2.Controls.Add(this._tsPreview);
 			this._tbPrvFilter.Name = "_tbPrvFilter";
 			this._tbPrvFilter.TextChanged += delegate { FilterPrvObjects(); };
-			this._lvPrvObjects.Dock = DockStyle.Fill;
 			this._lvPrvObjects.Name = "_lvPrvObjects";
-			this._lvPrvObjects.View = View.Details;
-			this._lvPrvObjects.FullRowSelect = true;
-			this._lvPrvObjects.HideSelection = false;
-			this._lvPrvObjects.MultiSelect = false;
 			this._lvPrvObjects.Columns.Add("Name", 120);
 			this._lvPrvObjects.Columns.Add("Type", 60);
 			this._lvPrvObjects.ColumnClick += new ColumnClickEventHandler(this._lvSort_ColumnClick);

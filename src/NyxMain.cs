@@ -300,9 +300,14 @@ namespace Nyx
 					strThrReturn.DBException = new DBException(GuiHelper.GetResourceMsg("ErrThreadBreak", ex.Message));
 					Thread.ResetAbort();
 				}
+				catch (Exception ex)
+				{
+					strThrReturn.DBException = new DBException(ex.Message, ex);
+				}
 				BeginInvoke(new DBManagement.DbmThrdEndPDelegate(delegate(DBThreadReturnParam ret)
 				{
 					_sslInfo.Text = String.Empty;
+					dbThread = null;
 					done(ret);
 				}), strThrReturn);
 			}) { IsBackground = true };
@@ -367,6 +372,7 @@ namespace Nyx
 			if (dbh == null || dsResult == null)
 				return;
 			_dgvResult.EndEdit();
+			BindingContext[_dgvResult.DataSource].EndCurrentEdit();
 			if (!dbh.Update(resultQuery, dsResult))
 				MessageHandler.ShowDialog(GuiHelper.GetResourceMsg("ErrDataGridCommit"), dbh.ErrExc, MessageHandler.EnumMsgType.Warning);
 			else

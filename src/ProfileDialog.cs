@@ -173,7 +173,7 @@ namespace Nyx
 			this.Controls.Add(this._lbProfiles);
 			this.Controls.Add(buttons);
 			this.CancelButton = this._btClose;
-			this.ClientSize = new Size(560, 340);
+			this.ClientSize = new Size(640, 340);
 			this.StartPosition = FormStartPosition.CenterParent;
 			this.Name = "ProfileDialog";
 			this.Text = "Profiles";

@@ -129,6 +129,10 @@ namespace Nyx.Tests
 			dt.Rows.Add(4, "new");
 			Assert.True(dbh.AlternateDGridUpdate("mys_edit", ds));
 			Assert.Equal("1:u,2:n,4:new", ReadAll());
+			Assert.Contains("SELECT", dbh.ReservedWords);
+			Assert.Contains("utf8mb4", dbh.Encodings);
+			Assert.Contains("utf8mb4_bin", dbh.Collations);
+			Assert.Contains("SHOW", dbh.GetQuery(DBHelper.EnumGetQueryType.Databases).ToUpper());
 		}
 
 		private string ReadAll()
