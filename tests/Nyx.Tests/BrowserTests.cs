@@ -205,6 +205,37 @@ namespace Nyx.Tests
 		}
 
 		[Fact]
+		public void TableStatisticsShowsWhyGetTableStatFailed()
+		{
+			NyxMain.ConProfile = new ProfileSettings() { ProfileDBType = DBType.POSTGRESQL, ProfileTarget = "127.0.0.1",
+				ProfileDB = "nyxtest", ProfileUser = "nyx", ProfilePasw = NyxCrypt.EncryptPasw("nyx") };
+			string shown = null;
+			Timer t = new Timer() { Interval = 50 };
+			t.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+				{
+					shown = Get<string>(f, "msgbox_text");
+					f.Close();
+				}
+			};
+			t.Start();
+			using (TableStatistics ts = new TableStatistics())
+			{
+				ts.Show();
+				Get<ToolStripButton>(ts, "_tsStart").PerformClick();
+				for (int i = 0; i < 500 && shown == null; i++)
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(20);
+				}
+			}
+			t.Stop();
+			Assert.Equal(GuiHelper.GetResourceMsg("DatabaseNotSupportedErr"), shown);
+			NyxMain.ConProfile = prf;
+		}
+
+		[Fact]
 		public void OracleInitParametersAreOfferedForAnOracleProfile()
 		{
 			string home = Path.Combine(Path.GetTempPath(), "nyxtest-browser");
