@@ -288,10 +288,10 @@ namespace Nyx.Classes {
 						{
 							// Without a WHERE clause the ROWNUM condition is appended to the end,
 							// e.g. "SELECT * FROM T" with limit 50 becomes "SELECT * FROM T WHERE
-							// ROWNUM < 50".
+							// ROWNUM <= 50".
 							if(rv.ToUpper(NyxMain.NyxCI).IndexOf(" WHERE ")<0)
 							{
-								rv = string.Format(NyxMain.NyxCI,"{0} WHERE ROWNUM < {1}",rv,limit);
+								rv = string.Format(NyxMain.NyxCI,"{0} WHERE ROWNUM <= {1}",rv,limit);
 							}
 							else
 							{
@@ -301,8 +301,8 @@ namespace Nyx.Classes {
 								int indx = rv.ToUpper(NyxMain.NyxCI).LastIndexOf(" WHERE ");
 								// The ROWNUM test goes in front and the original condition follows
 								// after AND, e.g. "SELECT * FROM T WHERE A=1" with limit 50
-								// becomes "SELECT * FROM T WHERE ROWNUM < 50 AND A=1".
-								rv = string.Format(NyxMain.NyxCI, "{0} WHERE ROWNUM < {1} AND {2}", rv.Substring(0, indx), limit, rv.Substring(indx + 7));
+								// becomes "SELECT * FROM T WHERE ROWNUM <= 50 AND A=1".
+								rv = string.Format(NyxMain.NyxCI, "{0} WHERE ROWNUM <= {1} AND {2}", rv.Substring(0, indx), limit, rv.Substring(indx + 7));
 							}
 						}
 					break;

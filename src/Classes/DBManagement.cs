@@ -1058,7 +1058,7 @@ namespace Nyx.Classes
                                 }
                                 if (uniqueCols.Contains(idxColName))
                                 {
-                                    hasIndexStr = string.Format(NyxMain.NyxCI, "{0}U ", new object[] { hasIndexStr });
+                                    hasIndexStr = string.Format(NyxMain.NyxCI, "{0}U", new object[] { hasIndexStr });
                                 }
                                 if (fulltextCols.Contains(idxColName))
                                 {
@@ -1794,12 +1794,12 @@ namespace Nyx.Classes
                         {
                             // The inner select applies the filter before ROWNUM is assigned in the
                             // outer select.
-                            lastQuery = string.Format(NyxMain.NyxCI, "SELECT {0} FROM (SELECT {0} FROM {1} WHERE {2}) WHERE ROWNUM < {3}",
+                            lastQuery = string.Format(NyxMain.NyxCI, "SELECT {0} FROM (SELECT {0} FROM {1} WHERE {2}) WHERE ROWNUM <= {3}",
                                 new object[] { prvQry.Columns, prvQry.Table, prvQry.WhereStm, prvQry.RowsPerPage });
                         }
                         else
                         {
-                            lastQuery = string.Format(NyxMain.NyxCI, "SELECT {0} FROM (SELECT {0} FROM {1}) WHERE ROWNUM < {2}",
+                            lastQuery = string.Format(NyxMain.NyxCI, "SELECT {0} FROM (SELECT {0} FROM {1}) WHERE ROWNUM <= {2}",
                                 new object[] { prvQry.Columns, prvQry.Table, prvQry.RowsPerPage });
                         }
                     }
@@ -1898,7 +1898,7 @@ namespace Nyx.Classes
                     break;
                 default:
                     errExc = new DBException(GuiHelper.GetResourceMsg("DatabaseNotSupportedErr"));
-                    break;
+                    return false;
             }
 
             return true;
@@ -1922,8 +1922,8 @@ namespace Nyx.Classes
             switch (dbType)
             {
                 case NyxSettings.DBType.ORACLE:
-                    // The upper bound of the page. BETWEEN is inclusive, so RowStart 20 with 10
-                    // rows per page covers rownum1 values 20 to 30.
+                    // The upper bound of the page. BETWEEN is inclusive and rownum1 starts at 1,
+                    // so RowStart 20 with 10 rows per page covers rownum1 values 21 to 30.
                     newStart = prvQry.RowStart + prvQry.RowsPerPage;
 
                     // user_tab_columns covers only the current user's tables, so a table from
@@ -1968,7 +1968,7 @@ namespace Nyx.Classes
                     }
 
                     lastQuery = string.Format(NyxMain.NyxCI, "SELECT * FROM (SELECT ROW_NUMBER() OVER(ORDER BY {0}) rownum1,{1} FROM {2}) WHERE rownum1 BETWEEN {3} AND {4}",
-                        new object[] { queryOrder, queryFields, prvQry.Table, prvQry.RowStart, newStart });
+                        new object[] { queryOrder, queryFields, prvQry.Table, prvQry.RowStart + 1, newStart });
                     if (dbh.FillDS(lastQuery, ref dsData))
                     {
                         // Oracle reports the unquoted alias rownum1 in upper case. The helper

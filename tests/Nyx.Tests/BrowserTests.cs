@@ -173,7 +173,10 @@ namespace Nyx.Tests
 			Assert.Empty(ret.GQString2);
 			Assert.Contains("brwt_proc", ret.GQString3);
 			Assert.Equal(GuiHelper.GetResourceMsg("SBReceivingFields"), GuiHelper.SqlBldrGetTableTN("brwt_items").Nodes[0].Name);
-			TreeNode qty = GuiHelper.SqlBldrGetTableDescTN(((Queue<TableDetails>)Run(thr.GetTableDetails, new DBThreadStartParam() { Param1 = "brwt_items" }).Data1).Last());
+			Queue<TableDetails> fields = (Queue<TableDetails>)Run(thr.GetTableDetails, new DBThreadStartParam() { Param1 = "brwt_items" }).Data1;
+			TreeNode id = GuiHelper.SqlBldrGetTableDescTN(fields.First()), qty = GuiHelper.SqlBldrGetTableDescTN(fields.Last());
+			Assert.Equal("PU / id / int(11)", id.Text);
+			Assert.Equal(Color.Green, id.ForeColor);
 			Assert.Equal("qty", qty.Name);
 			Assert.Equal("qty / int(11)", qty.Text);
 			foreach (var e in new[] { Tuple.Create("P ", Color.Green), Tuple.Create("I ", Color.YellowGreen), Tuple.Create("U", Color.Red), Tuple.Create("I U", Color.YellowGreen) })

@@ -61,7 +61,7 @@ namespace Nyx.Tests
 		{
 			Queue<TableDetails> qtd;
 			Assert.True(dbm.GetTableDetails("mys_items", out qtd, dbh));
-			Assert.Equal(new[] { "id:P U :NO", "name:I U :NO", "note:I F:YES" }, qtd.Select(t => t.Name + ":" + t.HasIndex + ":" + t.Null));
+			Assert.Equal(new[] { "id:P U:NO", "name:I U:NO", "note:I F:YES" }, qtd.Select(t => t.Name + ":" + t.HasIndex + ":" + t.Null));
 			Assert.StartsWith("int", qtd.First().Type);
 			Queue<IndexDetails> qi;
 			Assert.True(dbm.GetIndexes("mys_items", out qi, dbh));

@@ -100,16 +100,16 @@ namespace Nyx.Tests
 			int rowCnt;
 			DataSet ds;
 			Queue<string> qFields;
-			PreviewQuery pq = new PreviewQuery { Table = "ORCL_T", RowsPerPage = 3, WhereStm = "id > 0" };
+			PreviewQuery pq = new PreviewQuery { Table = "ORCL_T", RowsPerPage = 2, WhereStm = "id > 0" };
 			Assert.True(dbm.PreviewInit(pq, out rowCnt, out ds, out qFields, dbh, DatabaseAction.PreviewInit));
 			Assert.Equal(3, rowCnt);
 			Assert.Equal(new[] { "ID", "NAME", "AMOUNT", "NOTE" }, qFields);
-			// ROWNUM < 3: two rows, as Oracle gives
 			Assert.Equal(2, ds.Tables[0].Rows.Count);
-			pq = new PreviewQuery { Table = "ORCL_T", RowStart = 2, RowsPerPage = 1 };
+			// the second page of two rows
+			pq = new PreviewQuery { Table = "ORCL_T", RowStart = 2, RowsPerPage = 2 };
 			Assert.True(dbm.PreviewGet(pq, out ds, dbh));
 			Assert.Equal(new[] { "ID", "NAME", "AMOUNT", "NOTE" }, ds.Tables[0].Columns.Cast<DataColumn>().Select(c => c.ColumnName));
-			Assert.Equal(new object[] { 2, 3 }, ds.Tables[0].Rows.Cast<DataRow>().Select(r => r["ID"]));
+			Assert.Equal(new object[] { 3 }, ds.Tables[0].Rows.Cast<DataRow>().Select(r => r["ID"]));
 		}
 
 		[Fact]
@@ -133,8 +133,8 @@ namespace Nyx.Tests
 		[Fact]
 		public void QueryEditorLimitAndUpdate()
 		{
-			string qry = dbh.ParseSqlQuery("SELECT id, name FROM orcl_w WHERE id <> 2;", 2, true);
-			Assert.Equal("SELECT id, name FROM orcl_w WHERE ROWNUM < 2 AND id <> 2", qry);
+			string qry = dbh.ParseSqlQuery("SELECT id, name FROM orcl_w WHERE id <> 2;", 1, true);
+			Assert.Equal("SELECT id, name FROM orcl_w WHERE ROWNUM <= 1 AND id <> 2", qry);
 			DataSet ds = new DataSet();
 			Assert.True(dbh.FillDS(qry, ref ds));
 			DataRow dr = ds.Tables[0].Rows.Cast<DataRow>().Single();

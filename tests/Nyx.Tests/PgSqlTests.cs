@@ -99,11 +99,12 @@ namespace Nyx.Tests
 			Assert.True(dbm.PreviewGetObjects(true, dbh, out lpo));
 			Assert.Equal("pgt_item Table, pgt_view View", string.Join(", ", lpo.Where(o => o.Name.StartsWith("pgt_")).Select(o => o.Name + " " + o.Type)));
 
-			// PreviewInit counts the rows and lists the columns, then has no PostgreSQL page query:
-			// it leaves DatabaseNotSupportedErr and no data, yet returns true; PreviewGet fails.
+			// PreviewInit counts the rows and lists the columns, then has no PostgreSQL page query;
+			// it and PreviewGet fail as not supported.
 			PreviewQuery pq = new PreviewQuery { Table = "pgt_item", RowsPerPage = 2 };
 			int rowCnt; DataSet ds; Queue<string> fields;
-			Assert.True(dbm.PreviewInit(pq, out rowCnt, out ds, out fields, dbh, DatabaseAction.PreviewInit));
+			Assert.False(dbm.PreviewInit(pq, out rowCnt, out ds, out fields, dbh, DatabaseAction.PreviewInit));
+			Assert.Equal(GuiHelper.GetResourceMsg("DatabaseNotSupportedErr"), dbm.ErrExc.Message);
 			Assert.Equal(3, rowCnt);
 			Assert.Equal(new[] { "id", "name", "qty" }, fields);
 			Assert.Empty(ds.Tables);
