@@ -46,11 +46,12 @@ namespace Nyx.AppDialogs
 		}
 
 		/// <summary>
-		/// The exception's message follows the text; a null exception shows the text alone.
+		/// The exception's message follows the text; a null exception, or one with the same
+		/// message, shows the text alone.
 		/// </summary>
 		public static void ShowDialog(string msg, Exception exc, EnumMsgType msgType)
 		{
-			if (exc != null)
+			if (exc != null && exc.Message != msg)
 				msg = string.Format(NyxMain.NyxCI, "{0}\n\n{1}", msg, exc.Message);
 			ShowDialog(msg, msgType);
 		}

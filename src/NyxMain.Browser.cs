@@ -47,6 +47,9 @@ namespace Nyx
 			GuiHelper.InitListView(_lvTableDesc, _lvIndexes, _lvIndexDesc);
 			_msTableStat.Enabled = true;
 			_msOrclInit.Enabled = _tsmiOrclOpt.Enabled = ConProfile.ProfileDBType == DBType.ORACLE;
+			// DBManagement lists no objects for ODBC.
+			if (ConProfile.ProfileDBType == DBType.ODBC)
+				return;
 			bool[] prefetch = { UASett.SqlBuilderPrefetchTables, UASett.SqlBuilderPrefetchViews, UASett.SqlBuilderPrefetchProcedures };
 			if (Array.IndexOf(prefetch, true) >= 0)
 				StartThread(thr.InitSqlBldr, new DBThreadStartParam() { Obj = prefetch }, SqlBldrDone);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.IO;
@@ -24,6 +25,7 @@ namespace Nyx.Tests
 	{
 		private readonly string home = Path.Combine(Path.GetTempPath(), "nyxtest-" + Guid.NewGuid().ToString("N"));
 		private NyxMain frm;
+		private System.Windows.Forms.Timer msgTimer;
 
 		public MainWindowTests()
 		{
@@ -38,6 +40,8 @@ namespace Nyx.Tests
 		{
 			if (frm != null)
 				frm.Close();
+			if (msgTimer != null)
+				msgTimer.Dispose();
 			Directory.Delete(home, true);
 		}
 
@@ -68,6 +72,27 @@ namespace Nyx.Tests
 					}
 			};
 			t.Start();
+		}
+
+		/// <summary>
+		/// Keeps the text of each message box that shows, and closes it (Mono's MessageBoxForm
+		/// holds the text in msgbox_text).
+		/// </summary>
+		private List<string> OnMessages()
+		{
+			List<string> texts = new List<string>();
+			msgTimer = new System.Windows.Forms.Timer() { Interval = 50 };
+			msgTimer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+					if (f.GetType().Name == "MessageBoxForm" && f.Visible)
+					{
+						texts.Add(Get<string>(f, "msgbox_text"));
+						f.Close();
+					}
+			};
+			msgTimer.Start();
+			return texts;
 		}
 
 		private static void OkDialog(Form f)
@@ -138,6 +163,37 @@ namespace Nyx.Tests
 			Run("SELECT name FROM mw_items ORDER BY id");
 			Assert.Equal(3, dgv.Rows.Count);
 			Assert.Equal("z", dgv.Rows[0].Cells[0].Value);
+		}
+
+		[Fact]
+		public void DatabaseErrorShowsTheServerTextOnceAndAResourceTextWithItsReason()
+		{
+			NyxMain.UASett.DefaultProfile = "maria";
+			NyxMain.SaveUserSettings();
+			List<string> texts = OnMessages();
+			Start();
+			WaitForJob();
+			Run("SELECT nosuchcol FROM mw_nosuchtable");
+			MessageHandler.ShowDialog(new DBException(GuiHelper.GetResourceMsg("IndexesGetErr"), new Exception("reason")), MessageHandler.EnumMsgType.Warning);
+			Assert.Equal(new[] { "Table 'nyxtest.mw_nosuchtable' doesn't exist", GuiHelper.GetResourceMsg("IndexesGetErr") + "\n\nreason" }, texts);
+		}
+
+		[Fact]
+		public void OdbcConnectOpensNoDialogAndTheEditorWorksAtOnce()
+		{
+			OdbcTests.UseStubDrivers();
+			NyxMain.HTProfiles["odbc"] = new ProfileSettings { ProfileName = "odbc", ProfileDBType = DBType.ODBC, ProfileParam1 = "IBM DB2 ODBC DRIVER",
+				ProfileTarget = "127.0.0.1", ProfileDB = "nyxtest", ProfileUser = "nyx", ProfilePasw = NyxCrypt.EncryptPasw("nyx"),
+				ProfileAddString = "Server=127.0.0.1;Port=3306;Database=nyxtest" };
+			NyxMain.UASett.DefaultProfile = "odbc";
+			NyxMain.SaveProfiles();
+			NyxMain.SaveUserSettings();
+			List<string> texts = OnMessages();
+			Start();
+			Run("SELECT 1 AS one");
+			Assert.Equal(1, Get<DataGridView>(frm, "_dgvResult").Rows.Count);
+			WaitForJob();
+			Assert.Empty(texts);
 		}
 
 		[Fact]

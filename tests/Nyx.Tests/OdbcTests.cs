@@ -14,11 +14,8 @@ namespace Nyx.Tests
 	// stubs/odbcinst.ini as Debian's MariaDB ODBC driver; run on MariaDB's nyxtest.
 	public class OdbcTests
 	{
-		[Theory]
-		[InlineData("IBM DB2 ODBC DRIVER")]
-		[InlineData("Microsoft Access Driver (*.mdb)")]
-		[InlineData("Client Access ODBC Driver (32-bit)")]
-		public void QueryAndNonQuery(string driver)
+		// The driver names are registered by stubs/odbcinst.ini, unless ODBCSYSINI is set already.
+		internal static void UseStubDrivers()
 		{
 			if (Environment.GetEnvironmentVariable("ODBCSYSINI") == null) {
 				DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
@@ -27,6 +24,15 @@ namespace Nyx.Tests
 				}
 				Environment.SetEnvironmentVariable("ODBCSYSINI", Path.Combine(dir.FullName, "stubs"));
 			}
+		}
+
+		[Theory]
+		[InlineData("IBM DB2 ODBC DRIVER")]
+		[InlineData("Microsoft Access Driver (*.mdb)")]
+		[InlineData("Client Access ODBC Driver (32-bit)")]
+		public void QueryAndNonQuery(string driver)
+		{
+			UseStubDrivers();
 			NyxMain.NyxCI = CultureInfo.InvariantCulture;
 			NyxMain.UASett = new UserApplicationSettings();
 			// The MariaDB driver ignores the DB2, Access and iSeries keywords (hostname, Dbq,
