@@ -286,12 +286,15 @@ namespace Nyx.Classes {
 						// "ROWNUM<5" without spaces is not detected.
 						if(rv.ToUpper(NyxMain.NyxCI).IndexOf(" ROWNUM ")<0)
 						{
-							// Without a WHERE clause the ROWNUM condition is appended to the end,
-							// e.g. "SELECT * FROM T" with limit 50 becomes "SELECT * FROM T WHERE
-							// ROWNUM <= 50".
+							// Without a WHERE clause the ROWNUM condition is appended to the end, or
+							// in front of an ORDER BY outside brackets, e.g. "SELECT * FROM T ORDER
+							// BY A" with limit 50 becomes "SELECT * FROM T WHERE ROWNUM <= 50 ORDER
+							// BY A".
 							if(rv.ToUpper(NyxMain.NyxCI).IndexOf(" WHERE ")<0)
 							{
-								rv = string.Format(NyxMain.NyxCI,"{0} WHERE ROWNUM <= {1}",rv,limit);
+								int ordIndx = rv.ToUpper(NyxMain.NyxCI).LastIndexOf(" ORDER BY ");
+								if(ordIndx<0 || rv.Substring(ordIndx).Split(')').Length>rv.Substring(ordIndx).Split('(').Length) { ordIndx = rv.Length; }
+								rv = string.Format(NyxMain.NyxCI,"{0} WHERE ROWNUM <= {1}{2}",rv.Substring(0,ordIndx),limit,rv.Substring(ordIndx));
 							}
 							else
 							{
@@ -308,8 +311,8 @@ namespace Nyx.Classes {
 					break;
 					case NyxSettings.DBType.MSSQL:
 						// SQL Server has no LIMIT, so TOP is inserted after the first word of the
-						// statement unless " TOP " already appears.
-						if (rv.ToUpper(NyxMain.NyxCI).IndexOf(" TOP ") < 0)
+						// statement unless " TOP " already appears or the statement is one word.
+						if (rv.ToUpper(NyxMain.NyxCI).IndexOf(" TOP ") < 0 && rv.IndexOf(' ') > 0)
 						{
 							// The split is at the first space only, so the rest of the statement
 							// stays whole, e.g. "SELECT a FROM t" with limit 10 becomes "SELECT
@@ -389,7 +392,7 @@ namespace Nyx.Classes {
 			return dbhmysql.FillDS(qry,ref ds);
 		}
 		/// <summary>
-		/// There is no ODBC case, so an ODBC connection is routed to the MySQL helper here.
+		/// ODBC writes the rows back through its Update with all columns of the table.
 		/// </summary>
 		public bool AlternateDGridUpdate(string table, DataSet ds)
 		{
@@ -399,6 +402,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.AlternateDGridUpdate(table,ds); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.AlternateDGridUpdate(table,ds); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.AlternateDGridUpdate(table, ds); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.Update(string.Format(NyxMain.NyxCI, "SELECT * FROM {0}", table), ds); break;
 			}
 			return dbhmysql.AlternateDGridUpdate(table,ds);
 		}
@@ -457,10 +461,6 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.ODBC: if(dbhodbc!=null) { dbhodbc.DtaRdrClose(); } break;
 			}
 		}
-		/// <summary>
-		/// From here on, the field accessors have no ODBC case, so for an ODBC connection they go
-		/// to the MySQL helper.
-		/// </summary>
 		public string GetName(int index)
 		{
 			switch(dbType)
@@ -469,6 +469,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetName(index); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetName(index); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetName(index); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetName(index); break;
 			}
 			return dbhmysql.GetName(index);
 		}
@@ -481,6 +482,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.IsDBNull(index); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.IsDBNull(index); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.IsDBNull(index); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.IsDBNull(index); break;
 			}
 			return dbhmysql.IsDBNull(index);
 		}
@@ -493,6 +495,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetFieldType(index); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetFieldType(index); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetFieldType(index); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetFieldType(index); break;
 			}
 			return dbhmysql.GetFieldType(index);
 		}
@@ -505,6 +508,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetDataTypeName(index); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetDataTypeName(index); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetDataTypeName(index); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetDataTypeName(index); break;
 			}
 			return dbhmysql.GetDataTypeName(index);
 		}
@@ -517,6 +521,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetValue(index); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetValue(index); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetValue(index); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetValue(index); break;
 			}
 			return dbhmysql.GetValue(index);
 		}
@@ -528,6 +533,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetInt32(index); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetInt32(index); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetInt32(index); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetInt32(index); break;
 			}
 			return dbhmysql.GetInt32(index);
 		}
@@ -540,6 +546,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetString(index); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetString(index); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetString(index); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetString(index); break;
 			}
 			return dbhmysql.GetString(index);
 		}
@@ -552,6 +559,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetBoolean(index); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetBoolean(index); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetBoolean(index); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetBoolean(index); break;
 			}
 			return dbhmysql.GetBoolean(index);
 		}
@@ -563,6 +571,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetByte(index); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetByte(index); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetByte(index); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetByte(index); break;
 			}
 			return dbhmysql.GetByte(index);
 		}
@@ -574,6 +583,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetBytes(index,dataIndex,buffer,bufferIndex,length); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetBytes(index,dataIndex,buffer,bufferIndex,length); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetBytes(index,dataIndex,buffer,bufferIndex,length); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetBytes(index,dataIndex,buffer,bufferIndex,length); break;
 			}
 			return dbhmysql.GetBytes(index,dataIndex,buffer,bufferIndex,length);
 		}
@@ -585,6 +595,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetChar(index); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetChar(index); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetChar(index); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetChar(index); break;
 			}
 			return dbhmysql.GetChar(index);
 		}
@@ -596,6 +607,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetChars(index,fieldOffset,buffer,bufferoffset,length); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetChars(index,fieldOffset,buffer,bufferoffset,length); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetChars(index,fieldOffset,buffer,bufferoffset,length); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetChars(index,fieldOffset,buffer,bufferoffset,length); break;
 			}
 			return dbhmysql.GetChars(index,fieldOffset,buffer,bufferoffset,length);
 		}
@@ -607,6 +619,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetDateTime(index); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetDateTime(index); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetDateTime(index); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetDateTime(index); break;
 			}
 			return dbhmysql.GetDateTime(index);
 		}
@@ -618,6 +631,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetDouble(index); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetDouble(index); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetDouble(index); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetDouble(index); break;
 			}
 			return dbhmysql.GetDouble(index);
 		}
@@ -629,6 +643,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetFloat(index); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetFloat(index); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetFloat(index); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetFloat(index); break;
 			}
 			return dbhmysql.GetFloat(index);
 		}
@@ -654,6 +669,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetValues(values); break;
 				case NyxSettings.DBType.MSSQL: return dbhmssql.GetValues(values); break;
 				case NyxSettings.DBType.POSTGRESQL: return dbhpgsql.GetValues(values); break;
+				case NyxSettings.DBType.ODBC: return dbhodbc.GetValues(values); break;
 			}
 			return dbhmysql.GetValues(values);
 		}

@@ -178,7 +178,10 @@ namespace Nyx.Classes
 			if (o.State == ConnectionState.Closed) {
 				errExc = new DBException(GuiHelper.GetResourceMsg("ErrConnectionClosed"));
 				MessageHandler.ShowDialog(GuiHelper.GetResourceMsg("ErrConnectionClosed"), MessageHandler.EnumMsgType.Warning);
-				Thread.CurrentThread.Abort();
+				// Only a background job's thread is aborted, as in DBHelperOdbc.
+				if (Thread.CurrentThread.IsBackground) {
+					Thread.CurrentThread.Abort();
+				}
 			}
 			
 		}
@@ -405,6 +408,7 @@ namespace Nyx.Classes
 					dtaRdr.Close();
 				}
 				dtaRdr = null;
+				isClosed = true;
 			}
 		}
 		

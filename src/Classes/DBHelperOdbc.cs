@@ -126,7 +126,7 @@ namespace Nyx.Classes
 				dbCon.Open();
 				this.serverVersion = dbCon.ServerVersion;
 				if (eventStateChanged) {
-					// Hooked only when requested; the handler aborts the current thread whenever
+					// Hooked only when requested; the handler aborts a background thread whenever
 					// the connection closes.
 					dbCon.StateChange += new System.Data.StateChangeEventHandler(dbCon_StateChange);
 				}
@@ -202,9 +202,11 @@ namespace Nyx.Classes
 			if (o.State == ConnectionState.Closed) {
 				errExc = new DBException(GuiHelper.GetResourceMsg("ErrConnectionClosed"));
 				MessageHandler.ShowDialog(GuiHelper.GetResourceMsg("ErrConnectionClosed"), MessageHandler.EnumMsgType.Warning);
-				// Throws ThreadAbortException on whatever thread triggered the close, including
-				// the thread calling DisconnectDB before the handler is removed.
-				Thread.CurrentThread.Abort();
+				// Aborts only a background job's thread; on the window's thread the call that met
+				// the closed connection fails and reports it.
+				if (Thread.CurrentThread.IsBackground) {
+					Thread.CurrentThread.Abort();
+				}
 			}
 			
 		}
@@ -224,6 +226,8 @@ namespace Nyx.Classes
 			} catch (OdbcException e) {
 				errExc = new DBException(e.Message.ToString(), e);
 				return false;
+			} finally {
+				dbCmd.Dispose();
 			}
 			return true;
 		}
@@ -246,6 +250,10 @@ namespace Nyx.Classes
 			} catch (OdbcException e) {
 				errExc = new DBException(e.Message.ToString(), e);
 				return false;
+			} finally {
+				dbCmdBlr.Dispose();
+				dbDtaAdpt.SelectCommand.Dispose();
+				dbDtaAdpt.Dispose();
 			}
 			return true;
 		}
@@ -266,6 +274,9 @@ namespace Nyx.Classes
 			} catch (OdbcException e) {
 				errExc = new DBException(e.Message.ToString(), e);
 				return false;
+			} finally {
+				dbDtaAdpt.SelectCommand.Dispose();
+				dbDtaAdpt.Dispose();
 			}
 			return true;
 		}
@@ -285,6 +296,9 @@ namespace Nyx.Classes
 			} catch (OdbcException e) {
 				errExc = new DBException(e.Message.ToString(), e);
 				return false;
+			} finally {
+				dbDtaAdpt.SelectCommand.Dispose();
+				dbDtaAdpt.Dispose();
 			}
 			return true;
 		}
@@ -374,8 +388,29 @@ namespace Nyx.Classes
 				// Cleared so later null checks treat the reader as gone; the next call that uses
 				// it needs a new ExecuteReader.
 				dtaRdr = null;
+				isClosed = true;
 			}
 		}
+		
+		// ==============================================
+		// funkce pro čtení hodnot aktuální řádky readeru
+		// ==============================================
+		public String GetName(int index) { return dtaRdr.GetName(index); }
+		public Boolean IsDBNull(int index) { return dtaRdr.IsDBNull(index); }
+		public Type GetFieldType(int index) { return dtaRdr.GetFieldType(index); }
+		public String GetDataTypeName(int index) { return dtaRdr.GetDataTypeName(index); }
+		public Object GetValue(int index) { return dtaRdr.GetValue(index); }
+		public int GetInt32(int index) { return dtaRdr.GetInt32(index); }
+		public String GetString(int index) { return dtaRdr.GetString(index); }
+		public Boolean GetBoolean(int index) { return dtaRdr.GetBoolean(index); }
+		public Byte GetByte(int index) { return dtaRdr.GetByte(index); }
+		public long GetBytes(int index, long dataIndex, byte[] buffer, int bufferIndex, int length) { return dtaRdr.GetBytes(index, dataIndex, buffer, bufferIndex, length); }
+		public Char GetChar(int index) { return dtaRdr.GetChar(index); }
+		public long GetChars(int index, long fieldOffset, char[] buffer, int bufferoffset, int length) { return dtaRdr.GetChars(index, fieldOffset, buffer, bufferoffset, length); }
+		public DateTime GetDateTime(int index) { return dtaRdr.GetDateTime(index); }
+		public Double GetDouble(int index) { return dtaRdr.GetDouble(index); }
+		public float GetFloat(int index) { return dtaRdr.GetFloat(index); }
+		public int GetValues(object[] values) { return dtaRdr.GetValues(values); }
 		
 		/* ############################ */
 		

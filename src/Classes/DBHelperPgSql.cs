@@ -392,6 +392,7 @@ namespace Nyx.Classes
 					dtaRdr.Close();
 				}
 				dtaRdr = null;
+				isClosed = true;
 			}
 		}
 		

@@ -439,7 +439,7 @@ namespace Nyx.Classes
                         }
 
                         // This is a static setting on DBHelper, so it affects every reader until
-                        // it is restored below.
+                        // it is restored below, also when the detail query fails.
                         DBHelper.OrclInitLongFetchSize = LongSizeNew;
 
                         if (dbh.ExecuteReader(string.Format(NyxMain.NyxCI, query, new object[] { view })))
@@ -476,6 +476,7 @@ namespace Nyx.Classes
                             return true;
                         }
 
+                        DBHelper.OrclInitLongFetchSize = LongSize;
                         errExc = new DBException("Error retrieving View-Details.\n" + dbh.ErrExc.Message.ToString());
 
                         return false;

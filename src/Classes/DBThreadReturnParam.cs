@@ -114,21 +114,20 @@ namespace Nyx.Classes
         }
 
         /// <summary>
-        /// Every field is read here, so Data1, Data2, DBException and DS must all be set before
-        /// hashing. Any that is still null makes this call throw a NullReferenceException.
+        /// Data1, Data2, DBException and DS count as 0 while they are null.
         /// </summary>
         public override int GetHashCode()
         {
             return (int)Math.Sqrt(
                 this.affRows.GetHashCode()
-                + this.data1.GetHashCode()
-                + this.data2.GetHashCode()
+                + (this.data1 == null ? 0 : this.data1.GetHashCode())
+                + (this.data2 == null ? 0 : this.data2.GetHashCode())
                 + this.gqString1.GetHashCode()
                 + this.gqString2.GetHashCode()
                 + this.gqString3.GetHashCode()
-                + this.dbException.GetHashCode()
+                + (this.dbException == null ? 0 : this.dbException.GetHashCode())
                 + this.thrAction.GetHashCode()
-                + this.ds.GetHashCode()
+                + (this.ds == null ? 0 : this.ds.GetHashCode())
                 + this.query.GetHashCode()
             );
         }
@@ -151,7 +150,7 @@ namespace Nyx.Classes
             if ((object)struct2 == null)
             {
                 throw new ArgumentNullException(
-                    "struct1",
+                    "struct2",
                     GuiHelper.GetResourceMsg("ArgumentNull")
                 );
             }
@@ -195,7 +194,7 @@ namespace Nyx.Classes
             if ((object)struct2 == null)
             {
                 throw new ArgumentNullException(
-                    "struct1",
+                    "struct2",
                     GuiHelper.GetResourceMsg("ArgumentNull")
                 );
             }

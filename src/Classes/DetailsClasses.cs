@@ -74,7 +74,7 @@ namespace Nyx.Classes
             if ((object)struct2 == null)
             {
                 throw new ArgumentNullException(
-                    "struct1",
+                    "struct2",
                     GuiHelper.GetResourceMsg("ArgumentNull")
                 );
             }
@@ -110,7 +110,7 @@ namespace Nyx.Classes
             if ((object)struct2 == null)
             {
                 throw new ArgumentNullException(
-                    "struct1",
+                    "struct2",
                     GuiHelper.GetResourceMsg("ArgumentNull")
                 );
             }
@@ -200,7 +200,7 @@ namespace Nyx.Classes
             if ((object)struct2 == null)
             {
                 throw new ArgumentNullException(
-                    "struct1",
+                    "struct2",
                     GuiHelper.GetResourceMsg("ArgumentNull")
                 );
             }
@@ -235,7 +235,7 @@ namespace Nyx.Classes
             if ((object)struct2 == null)
             {
                 throw new ArgumentNullException(
-                    "struct1",
+                    "struct2",
                     GuiHelper.GetResourceMsg("ArgumentNull")
                 );
             }
@@ -323,7 +323,7 @@ namespace Nyx.Classes
             if ((object)struct2 == null)
             {
                 throw new ArgumentNullException(
-                    "struct1",
+                    "struct2",
                     GuiHelper.GetResourceMsg("ArgumentNull")
                 );
             }
@@ -358,7 +358,7 @@ namespace Nyx.Classes
             if ((object)struct2 == null)
             {
                 throw new ArgumentNullException(
-                    "struct1",
+                    "struct2",
                     GuiHelper.GetResourceMsg("ArgumentNull")
                 );
             }

@@ -106,11 +106,12 @@ namespace Oracle.DataAccess.Client
 		public OracleParameterCollection Parameters { get; private set; }
 
 		// PostgreSQL 15 lacks two forms of Oracle's SQL that the program writes: "WHERE ROWNUM <= n"
-		// (alone at the end, or followed by "AND condition") becomes "LIMIT n" at the end, "< n"
-		// "LIMIT n-1", and a subquery in FROM without an alias gets one. Nothing else is changed.
+		// (alone at the end, or followed by "AND condition" or by "ORDER BY") becomes "LIMIT n" at
+		// the end, "< n" "LIMIT n-1", and a subquery in FROM without an alias gets one. Nothing else
+		// is changed.
 		internal static String Rewrite(String sql)
 		{
-			Match m = Regex.Match(sql, @"\s+WHERE\s+ROWNUM\s*<(=?)\s*(\d+)(\s+AND\s+|\s*$)", RegexOptions.IgnoreCase);
+			Match m = Regex.Match(sql, @"\s+WHERE\s+ROWNUM\s*<(=?)\s*(\d+)(\s+AND\s+|\s*$|(?=\s+ORDER\s+BY\b))", RegexOptions.IgnoreCase);
 			if (m.Success) {
 				sql = sql.Substring(0, m.Index) + (m.Groups[3].Value.Trim().Length > 0 ? " WHERE " : String.Empty)
 					+ sql.Substring(m.Index + m.Length) + " LIMIT " + (int.Parse(m.Groups[2].Value) - (m.Groups[1].Length > 0 ? 0 : 1));

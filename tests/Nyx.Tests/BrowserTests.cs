@@ -76,7 +76,9 @@ namespace Nyx.Tests
 		[Fact]
 		public void ObjectBrowserListsFiltersSortsAndChecks()
 		{
-			Queue<string> tables = Run(thr.GetTables, new DBThreadStartParam() { Obj = true }).GQString1;
+			DBThreadReturnParam ret = Run(thr.GetTables, new DBThreadStartParam() { Obj = true });
+			Assert.Single(new HashSet<DBThreadReturnParam>() { ret, ret });
+			Queue<string> tables = ret.GQString1;
 			Assert.DoesNotContain("brwt_view", tables);
 			Assert.Contains("brwt_view", Run(thr.GetViews, new DBThreadStartParam() { Obj = true }).GQString1);
 			Assert.Contains("brwt_proc", Run(thr.GetProcedures, new DBThreadStartParam() { Obj = true }).GQString1);

@@ -166,5 +166,13 @@ namespace Nyx.Tests
 			Assert.False(string.IsNullOrEmpty(dbh.ErrExc.Message));
 			Assert.False(dbh.IsConnected());
 		}
+
+		[Fact]
+		public void RowLimitGoesAfterTheFirstWord()
+		{
+			DBHelper dbh = new DBHelper(DBType.MSSQL);
+			Assert.Equal("SELECT TOP 10 a FROM t", dbh.ParseSqlQuery("SELECT a FROM t;", 10, true));
+			Assert.Equal("sp_who", dbh.ParseSqlQuery("sp_who", 10, true));
+		}
 	}
 }

@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using Nyx;
 using Nyx.Classes;
 using NyxSettings;
@@ -50,6 +54,70 @@ namespace Nyx.Tests
 			Assert.True(dbh.FillDS("SELECT drv FROM odbc_t WHERE drv = '" + driver + "'", ref ds));
 			Assert.Equal(driver, Assert.Single(ds.Tables[0].Rows.Cast<DataRow>())["drv"]);
 			dbh.DisconnectDB();
+		}
+
+		private static DBHelper Connect(bool eventStateChanged)
+		{
+			UseStubDrivers();
+			NyxMain.UASett = new UserApplicationSettings();
+			DBHelper dbh = new DBHelper(DBType.ODBC);
+			Assert.True(dbh.ConnectDB(new ProfileSettings { ProfileDBType = DBType.ODBC, ProfileParam1 = "IBM DB2 ODBC DRIVER",
+				ProfileUser = "nyx", ProfilePasw = NyxCrypt.EncryptPasw("nyx"), ProfileAddString = "Server=127.0.0.1;Port=3306;Database=nyxtest" }, eventStateChanged));
+			return dbh;
+		}
+
+		[Fact]
+		public void ReaderAccessorsAndGridWriteBack()
+		{
+			DBHelper dbh = Connect(false);
+			Assert.True(dbh.ExecuteNonQuery("CREATE OR REPLACE TABLE odbc_k (id INT PRIMARY KEY, name VARCHAR(10))"));
+			Assert.True(dbh.ExecuteNonQuery("INSERT INTO odbc_k VALUES (1, 'a'), (2, NULL)"));
+			Assert.True(dbh.ExecuteReader("SELECT id, name FROM odbc_k ORDER BY id"));
+			Assert.True(dbh.Read());
+			Assert.Equal(new object[] { "name", 1, "a", false }, new object[] { dbh.GetName(1), dbh.GetInt32(0), dbh.GetString(1), dbh.IsDBNull(1) });
+			dbh.Close();
+			DataSet ds = new DataSet();
+			Assert.True(dbh.FillDS("SELECT * FROM odbc_k ORDER BY id", ref ds));
+			ds.Tables[0].Rows[1]["name"] = "b";
+			Assert.True(dbh.AlternateDGridUpdate("odbc_k", ds));
+			DataTable dt = new DataTable();
+			Assert.True(dbh.FillDT("SELECT name FROM odbc_k WHERE id = 2", ref dt));
+			Assert.Equal("b", dt.Rows[0]["name"]);
+			dbh.DisconnectDB();
+		}
+
+		// A connection that drops while the window's own (foreground) thread runs a statement
+		// shows the warning; the call fails and the thread goes on.
+		[Fact]
+		public void DroppedConnectionFailsTheCallOnTheWindowThread()
+		{
+			DBHelper dbh = Connect(true), other = Connect(false);
+			DataTable dt = new DataTable();
+			Assert.True(dbh.FillDT("SELECT CONNECTION_ID()", ref dt));
+			Assert.True(other.ExecuteNonQuery("KILL " + dt.Rows[0][0]));
+			List<string> shown = new List<string>();
+			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer() { Interval = 50 };
+			t.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToArray())
+				{
+					shown.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+					f.Close();
+				}
+			};
+			t.Start();
+			string result = "aborted";
+			Thread window = new Thread(delegate() { result = dbh.ExecuteNonQuery("SELECT 1") + " " + (dbh.ErrExc != null); });
+			window.Start();
+			while (window.IsAlive)
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+			t.Stop();
+			Assert.Equal("False True", result);
+			Assert.Equal(new[] { GuiHelper.GetResourceMsg("ErrConnectionClosed") }, shown);
+			other.DisconnectDB();
 		}
 	}
 }

@@ -135,6 +135,11 @@ namespace Nyx.Tests
 		{
 			string qry = dbh.ParseSqlQuery("SELECT id, name FROM orcl_w WHERE id <> 2;", 1, true);
 			Assert.Equal("SELECT id, name FROM orcl_w WHERE ROWNUM <= 1 AND id <> 2", qry);
+			DataTable dt = new DataTable();
+			Assert.True(dbh.FillDT(dbh.ParseSqlQuery("SELECT id FROM orcl_w ORDER BY id DESC", 2, true), ref dt));
+			Assert.Equal(2, dt.Rows.Count);
+			Assert.Equal("SELECT id FROM orcl_w WHERE ROWNUM <= 2 ORDER BY id DESC", dbh.ParseSqlQuery("SELECT id FROM orcl_w ORDER BY id DESC", 2, true));
+			Assert.Equal("SELECT * FROM (SELECT id FROM orcl_w ORDER BY id) WHERE ROWNUM <= 2", dbh.ParseSqlQuery("SELECT * FROM (SELECT id FROM orcl_w ORDER BY id)", 2, true));
 			DataSet ds = new DataSet();
 			Assert.True(dbh.FillDS(qry, ref ds));
 			DataRow dr = ds.Tables[0].Rows.Cast<DataRow>().Single();
