@@ -322,16 +322,18 @@ namespace Nyx.Classes
                     // characters. For example, "ab" at width 4 with quote ' gives 'ab  '.
                     string value = SetStrWidth(dr[dc].ToString(), expopt.ColumnWidth);
 
-                    value = EncapsStr(value, expopt.EncapsStr);
+                    // The text is escaped and the column name encoded, so markup in either keeps
+                    // the XML well formed; e.g. a column "unit price" becomes <unit_x0020_price>.
+                    value = System.Security.SecurityElement.Escape(EncapsStr(value, expopt.EncapsStr));
 
                     // An empty value with no quote string becomes a self-closing element. A quoted
                     // empty value is never empty, so it is written in open and close form.
                     if (value.Length > 0)
                         dataRowsSb.Append(
-                                string.Format(NyxMain.NyxCI, "<{0}>{1}</{0}>", dc.ColumnName, value));
+                                string.Format(NyxMain.NyxCI, "<{0}>{1}</{0}>", System.Xml.XmlConvert.EncodeName(dc.ColumnName), value));
                     else
                         dataRowsSb.Append(
-                                string.Format(NyxMain.NyxCI, "<{0} />", dc.ColumnName));
+                                string.Format(NyxMain.NyxCI, "<{0} />", System.Xml.XmlConvert.EncodeName(dc.ColumnName)));
 
                     // add line-break
                     if (addTabulator == true)
@@ -417,10 +419,13 @@ namespace Nyx.Classes
                 {
                     string value = dr[dc].ToString();
 
-                    // Doubles every occurrence of the quote string inside the value before
-                    // wrapping it, so that O'Hara with quote ' becomes 'O''Hara'. With an empty
-                    // quote string the value is inserted raw. Column width is not applied here.
-                    if (expopt.EncapsStr.Length > 0)
+                    // A database null is written as NULL. Any other value has every occurrence
+                    // of the quote string doubled before it is wrapped, so that O'Hara with quote '
+                    // becomes 'O''Hara'. With an empty quote string the value is inserted raw.
+                    // Column width is not applied here.
+                    if (dr.IsNull(dc))
+                        value = "NULL";
+                    else if (expopt.EncapsStr.Length > 0)
                         value = EncapsStr(
                                 value.Replace(expopt.EncapsStr, expopt.EncapsStr + expopt.EncapsStr),
                                 expopt.EncapsStr);
@@ -451,24 +456,31 @@ namespace Nyx.Classes
 
                 foreach (DataColumn dc in dt.Columns)
                 {   string value = dr[dc].ToString();
+                    string compare = " = ";
 
-                    if (expopt.EncapsStr.Length > 0)
+                    if (dr.IsNull(dc))
+                    {   value = "NULL";
+                        compare = " IS ";
+                    }
+                    else if (expopt.EncapsStr.Length > 0)
                         value = EncapsStr(
                                 value.Replace(expopt.EncapsStr, expopt.EncapsStr + expopt.EncapsStr),
                                 expopt.EncapsStr);
 
-                    // Every column becomes an equality term joined with AND, so each generated
-                    // DELETE matches on all exported columns.
+                    // Every column becomes an equality term, or IS NULL for a database null,
+                    // joined with AND, so each generated DELETE matches on all exported columns.
                     if (exportStrTmp.Length == 0)
                         exportStrTmp = string.Format(NyxMain.NyxCI, 
-                                "{0} = {1}", 
+                                "{0}{1}{2}", 
                                 dc.ColumnName, 
+                                compare, 
                                 value);
                     else
                         exportStrTmp = string.Format(NyxMain.NyxCI,
-                                "{0} AND {1} = {2}", 
+                                "{0} AND {1}{2}{3}", 
                                 exportStrTmp, 
                                 dc.ColumnName, 
+                                compare, 
                                 value);
                 }
 
@@ -492,13 +504,13 @@ namespace Nyx.Classes
                     columnHeader = string.Format(
                             NyxMain.NyxCI, 
                             "<tr><th>{0}</th>", 
-                            dc.ColumnName);
+                            System.Net.WebUtility.HtmlEncode(dc.ColumnName));
                 else
                     columnHeader = string.Format(
                             NyxMain.NyxCI, 
                             "{0}<th>{1}</th>", 
                             columnHeader, 
-                            dc.ColumnName);
+                            System.Net.WebUtility.HtmlEncode(dc.ColumnName));
             }
 
             columnHeader += "</tr>\n";
@@ -524,12 +536,12 @@ namespace Nyx.Classes
                     isaTableRow = false;
                 }
 
-                // add colums
+                // add colums, their text encoded so that markup in the data shows as text
                 foreach (DataColumn dc in dt.Columns)
                     newLine = string.Format(NyxMain.NyxCI, 
                             "{0}<td>{1}</td>", 
                             newLine, 
-                            dr[dc].ToString());
+                            System.Net.WebUtility.HtmlEncode(dr[dc].ToString()));
 
                 rows = string.Format(NyxMain.NyxCI, 
                         "{0}{1}</tr>\n", 
@@ -591,7 +603,7 @@ namespace Nyx.Classes
 "<html>\n" +
 "<head>\n" +
 "  <title>Nyx export - {0}</title>\n" +
-"  <meta http-equiv=\"Content-Type\" content=\"text/html; charset=iso-8859-1\">\n" +
+"  <meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\">\n" +
 "  <style type=\"text/css\">\n" +
 "  <!--\n" +
 "  body {{ font-family: Verdana, Arial, Helvetica, sans-serif; font-size: 12px; }} \n" +

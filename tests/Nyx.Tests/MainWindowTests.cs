@@ -196,19 +196,31 @@ namespace Nyx.Tests
 			Assert.Empty(texts);
 		}
 
+		private static string ExportToClipboard(DataTable dt, EnumExpType type, string quote)
+		{
+			OnDialog<ExportOptionsDia>(f => { Get<ComboBox>(f, "_cbExpType").SelectedIndex = (int)type; Get<TextBox>(f, "_tbEncapsStr").Text = quote; OkDialog(f); });
+			ExportDataGridView.Table2Clipboard(dt, "items");
+			return Clipboard.GetText();
+		}
+
 		[Fact]
 		public void ExportWritesTheChosenFormatToTheClipboard()
 		{
 			DataTable dt = new DataTable();
 			dt.Columns.Add("id");
-			dt.Columns.Add("name");
-			dt.Rows.Add("1", "a;b");
-			OnDialog<ExportOptionsDia>(OkDialog);
-			ExportDataGridView.Table2Clipboard(dt, "items");
-			Assert.Equal("id,name\n1,a;b\n", Clipboard.GetText());
-			OnDialog<ExportOptionsDia>(f => { Get<ComboBox>(f, "_cbExpType").SelectedIndex = (int)EnumExpType.Html; OkDialog(f); });
-			ExportDataGridView.Table2Clipboard(dt, "items");
-			Assert.Contains("<td>a;b</td>", Clipboard.GetText());
+			dt.Columns.Add("unit price");
+			dt.Rows.Add("1", "<b>a;b&");
+			dt.Rows.Add("2", null);
+			Assert.Equal("id,unit price\n1,<b>a;b&\n2,\n", ExportToClipboard(dt, EnumExpType.Csv, ""));
+			string html = ExportToClipboard(dt, EnumExpType.Html, "");
+			Assert.Contains("<th>unit price</th></tr>\n", html);
+			Assert.Contains("<td>&lt;b&gt;a;b&amp;</td>", html);
+			Assert.Contains("charset=utf-8", html);
+			System.Xml.Linq.XDocument xml = System.Xml.Linq.XDocument.Parse(ExportToClipboard(dt, EnumExpType.Xml, ""));
+			Assert.Equal("<b>a;b&", xml.Root.Element("row").Element("unit_x0020_price").Value);
+			Assert.Equal("INSERT INTO items (id,unit price) VALUES ('1','<b>a;b&');\nINSERT INTO items (id,unit price) VALUES ('2',NULL);\n",
+				ExportToClipboard(dt, EnumExpType.InsertStm, "'"));
+			Assert.EndsWith("DELETE FROM items WHERE id = '2' AND unit price IS NULL;\n", ExportToClipboard(dt, EnumExpType.DelStm, "'"));
 		}
 
 		[Fact]
