@@ -299,20 +299,18 @@ namespace Nyx.GeneralDB {
 				// thread, and the grid and buttons are updated only there.
 				Invoke(new DBManagement.DbmThrdEndPDelegate(TsStartStatDone), thrReturn);
 			}
-			catch (ThreadAbortException ex) {
+			catch (ThreadAbortException) {
 				// The runtime rethrows ThreadAbortException when this catch block ends, so
-				// disconnecting and notifying the UI must happen inside it.
+				// disconnecting and notifying the UI must happen inside it. BeginInvoke does not
+				// wait, as the window's thread may be waiting for this thread to end.
 				dbh.DisconnectDB();
-				MessageHandler.ShowDialog(GuiHelper.GetResourceMsg("ErrThreadBreak", ex.Message), dbh.ErrExc,
-				                          MessageHandler.EnumMsgType.Warning);
-				Invoke(new ThrdCom(ThreadAborted));
+				BeginInvoke(new ThrdCom(ThreadAborted));
 			}
 		}
 
 		public void ThreadAborted() {
 			MessageHandler.ShowDialog(GuiHelper.GetResourceMsg("ErrThreadBreak"),
 			                          MessageHandler.EnumMsgType.Warning);
-			Close();
 		}
 
 		private void _tsStart_Click(object sender, EventArgs e) {
@@ -331,6 +329,12 @@ namespace Nyx.GeneralDB {
 		}
 
 		private void TsStartStatDone(DBThreadReturnParam strThrReturn) {
+			// Start, Break, Close and the progress bar are reset whether the fetch succeeded or not.
+			_tsStart.Enabled = true;
+			_tsBreak.Enabled = false;
+			_btClose.Enabled = true;
+			_ssPGBar.MarqueeAnimationSpeed = 0;
+			_ssPGBar.Visible = false;
 			if (strThrReturn.DBException == null) {
 				// Data1 holds the queue set by the worker only when no DBException was recorded,
 				// so the cast is reached only on that path.
@@ -350,9 +354,6 @@ namespace Nyx.GeneralDB {
 							break;
 					}
 				}
-				_tsStart.Enabled = true;
-				_tsBreak.Enabled = false;
-				_btClose.Enabled = true;
 				// Export is offered only when the fetch returned at least one table.
 				if (_dgResult.Rows.Count > 0) {
 					_tsSave.Enabled = true;
@@ -360,13 +361,12 @@ namespace Nyx.GeneralDB {
 				else {
 					_tsSave.Enabled = false;
 				}
-				_ssPGBar.MarqueeAnimationSpeed = 0;
-				_ssPGBar.Visible = false;
 				// Appends to the retrieve text already shown, so the label reads that message
 				// followed by "Done.".
 				_ssThrInf.Text = string.Format(NyxMain.NyxCI, "{0}Done.", _ssThrInf.Text);
 				return;
 			}
+			_ssThrInf.Text = GuiHelper.GetResourceMsg("TStat_RetrieveError");
 			MessageHandler.ShowDialog(strThrReturn.DBException, MessageHandler.EnumMsgType.Warning);
 		}
 
@@ -375,10 +375,8 @@ namespace Nyx.GeneralDB {
 		}
 
 		private void _tsBreak_Click(object sender, EventArgs e) {
-			// This is an equality test on a flags value, so it matches only a plain running
-			// background thread. In any other state the click does nothing and the buttons keep
-			// their values.
-			if (doWork.ThreadState == ThreadState.Background) {
+			// A worker that has ended already leaves the buttons as they are.
+			if (doWork.IsAlive) {
 				doWork.Abort();
 				_tsStart.Enabled = true;
 				_tsBreak.Enabled = false;
@@ -426,7 +424,12 @@ namespace Nyx.GeneralDB {
 		#region Events
 
 		private void TableStatistics_FormClosing(object sender, FormClosingEventArgs e) {
-			// This runs on every close, whatever state the fetch is in.
+			// This runs on every close; a running fetch is broken first, so the worker neither
+			// uses the connection nor calls into the closed window.
+			if (doWork != null && doWork.IsAlive) {
+				doWork.Abort();
+				doWork.Join();
+			}
 			dbh.DisconnectDB();
 		}
 

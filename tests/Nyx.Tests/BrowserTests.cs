@@ -6,7 +6,10 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Nyx;
 using Nyx.Classes;
@@ -209,34 +212,62 @@ namespace Nyx.Tests
 			NyxMain.ConProfile = prf;
 		}
 
-		[Fact]
-		public void TableStatisticsShowsWhyGetTableStatFailed()
+		// Starts the fetch of a statistics window, runs act, then waits for the worker; each
+		// message box that shows meanwhile is closed and its text kept in shown.
+		private static void Fetch(TableStatistics ts, Action act, List<string> shown)
 		{
-			NyxMain.ConProfile = new ProfileSettings() { ProfileDBType = DBType.POSTGRESQL, ProfileTarget = "127.0.0.1",
-				ProfileDB = "nyxtest", ProfileUser = "nyx", ProfilePasw = NyxCrypt.EncryptPasw("nyx") };
-			string shown = null;
-			Timer t = new Timer() { Interval = 50 };
+			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer() { Interval = 50 };
 			t.Tick += delegate
 			{
 				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
 				{
-					shown = Get<string>(f, "msgbox_text");
+					shown.Add(Get<string>(f, "msgbox_text"));
 					f.Close();
 				}
 			};
 			t.Start();
-			using (TableStatistics ts = new TableStatistics())
+			ts.Show();
+			Get<ToolStripButton>(ts, "_tsStart").PerformClick();
+			Thread worker = Get<Thread>(ts, "doWork");
+			act();
+			for (int i = 0; i < 10 || worker.IsAlive && i < 500; i++)
 			{
-				ts.Show();
-				Get<ToolStripButton>(ts, "_tsStart").PerformClick();
-				for (int i = 0; i < 500 && shown == null; i++)
-				{
-					Application.DoEvents();
-					System.Threading.Thread.Sleep(20);
-				}
+				Application.DoEvents();
+				Thread.Sleep(20);
 			}
 			t.Stop();
-			Assert.Equal(GuiHelper.GetResourceMsg("DatabaseNotSupportedErr"), shown);
+		}
+
+		[Fact]
+		public void TableStatisticsShowsWhyGetTableStatFailedAndCanStartAgain()
+		{
+			NyxMain.ConProfile = new ProfileSettings() { ProfileDBType = DBType.POSTGRESQL, ProfileTarget = "127.0.0.1",
+				ProfileDB = "nyxtest", ProfileUser = "nyx", ProfilePasw = NyxCrypt.EncryptPasw("nyx") };
+			List<string> shown = new List<string>();
+			using (TableStatistics ts = new TableStatistics())
+			{
+				Fetch(ts, delegate { }, shown);
+				Assert.True(Get<ToolStripButton>(ts, "_tsStart").Enabled && Get<Button>(ts, "_btClose").Enabled);
+				Assert.False(Get<ToolStripButton>(ts, "_tsBreak").Enabled);
+			}
+			Assert.Equal(new[] { GuiHelper.GetResourceMsg("DatabaseNotSupportedErr") }, shown);
+			NyxMain.ConProfile = prf;
+		}
+
+		[Fact]
+		public void TableStatisticsClosedDuringTheFetchEndsItsWorker()
+		{
+			// accepts the connection and never answers, so the worker waits in ConnectDB
+			TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+			silent.Start();
+			NyxMain.UASett.ConnectionTimeout = 2;
+			NyxMain.ConProfile = new ProfileSettings() { ProfileDBType = DBType.MYSQL, ProfileTarget = "127.0.0.1",
+				ProfileAddString = "Port=" + ((IPEndPoint)silent.LocalEndpoint).Port, ProfilePasw = NyxCrypt.EncryptPasw("nyx") };
+			TableStatistics ts = new TableStatistics();
+			Fetch(ts, delegate { ts.Close(); Assert.False(Get<Thread>(ts, "doWork").IsAlive); }, new List<string>());
+			Assert.True(ts.IsDisposed);
+			silent.Stop();
+			NyxMain.UASett.ConnectionTimeout = 15;
 			NyxMain.ConProfile = prf;
 		}
 
