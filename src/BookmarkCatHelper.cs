@@ -82,6 +82,7 @@ namespace Nyx {
                         cat.Category = string.Empty;
                     }
                 }
+                frm.Dispose();
                 // This runs on Cancel too, so StrBM is then a fresh empty entry; callers must
                 // check the returned result.
                 StrBM = cat;
@@ -120,6 +121,7 @@ namespace Nyx {
                     bookmark.Category = string.Empty;
                 }
             }
+            frm.Dispose();
             // On Cancel the passed bookmark is stored without changes.
             strBM = bookmark;
             return retval;

@@ -587,8 +587,7 @@ namespace Nyx
 
 
 
-            // These defaults are kept for any colour setting that Color.FromArgb turns into an
-            // empty colour.
+            // These defaults are kept for any colour setting left at 0, its unset value.
             Color fc = Color.Black;             // Default DataGridView ForeColor
             Color bc = Color.White;             // Default DataGridView BackColor
             Color sfc = Color.AliceBlue;        // Default DataGridView SelectionForeColor
@@ -614,23 +613,23 @@ namespace Nyx
             
             /* DEFAULT CELL */
             Color color = Color.FromArgb(uaSett.DataGridForeColor);
-            if (!color.IsEmpty)
+            if (color.ToArgb() != 0)
                 fc = color;
             dgvcelsty.ForeColor = fc;
 
             color = Color.FromArgb(uaSett.DataGridBackColor);
-            if (!color.IsEmpty)
+            if (color.ToArgb() != 0)
                 bc = color;
             dgvcelsty.BackColor = bc;
 
 
             color = Color.FromArgb(uaSett.DataGridSelForeColor);
-            if (!color.IsEmpty)
+            if (color.ToArgb() != 0)
                 sfc = color;
             dgvcelsty.SelectionForeColor = sfc;
 
             color = Color.FromArgb(uaSett.DataGridSelBackColor);
-            if (!color.IsEmpty)
+            if (color.ToArgb() != 0)
                 sbc = color;
             dgvcelsty.SelectionBackColor = sbc;
 
@@ -652,12 +651,12 @@ namespace Nyx
 
 
             color = Color.FromArgb(uaSett.DataGridAltForeColor);
-            if (!color.IsEmpty)
+            if (color.ToArgb() != 0)
                 afc = color;
             dgvcelsty.ForeColor = afc;
             
             color = Color.FromArgb(uaSett.DataGridAltBackColor);
-            if (!color.IsEmpty)
+            if (color.ToArgb() != 0)
                 abc = color;
             dgvcelsty.BackColor = abc;
 

@@ -253,6 +253,8 @@ namespace Nyx.Tests
 			DataGridView dgv = Get<DataGridView>(frm, "_dgvResult");
 			Assert.Equal(Color.Red.ToArgb(), dgv.RowsDefaultCellStyle.BackColor.ToArgb());
 			Assert.Equal(11f, dgv.Font.Size);
+			NyxMain.UASett.DataGridForeColor = 0;
+			Assert.Equal(Color.Black.ToArgb(), GuiHelper.DataGridViewFormat(NyxMain.UASett, dgv).RowsDefaultCellStyle.ForeColor.ToArgb());
 			NyxMain.UASett = new UserApplicationSettings();
 			NyxMain.LoadSettings();
 			Assert.Equal(Color.Red.ToArgb(), NyxMain.UASett.DataGridBackColor);
