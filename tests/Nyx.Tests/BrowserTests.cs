@@ -216,16 +216,7 @@ namespace Nyx.Tests
 		// message box that shows meanwhile is closed and its text kept in shown.
 		private static void Fetch(TableStatistics ts, Action act, List<string> shown)
 		{
-			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer() { Interval = 50 };
-			t.Tick += delegate
-			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
-				{
-					shown.Add(Get<string>(f, "msgbox_text"));
-					f.Close();
-				}
-			};
-			t.Start();
+			System.Windows.Forms.Timer t = MainWindowTests.CloseMessages(shown);
 			ts.Show();
 			Get<ToolStripButton>(ts, "_tsStart").PerformClick();
 			Thread worker = Get<Thread>(ts, "doWork");

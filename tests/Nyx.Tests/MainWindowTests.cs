@@ -76,13 +76,12 @@ namespace Nyx.Tests
 
 		/// <summary>
 		/// Keeps the text of each message box that shows, and closes it (Mono's MessageBoxForm
-		/// holds the text in msgbox_text).
+		/// holds the text in msgbox_text), until the returned timer stops.
 		/// </summary>
-		private List<string> OnMessages()
+		internal static System.Windows.Forms.Timer CloseMessages(List<string> texts)
 		{
-			List<string> texts = new List<string>();
-			msgTimer = new System.Windows.Forms.Timer() { Interval = 50 };
-			msgTimer.Tick += delegate
+			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer() { Interval = 50 };
+			t.Tick += delegate
 			{
 				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
 					if (f.GetType().Name == "MessageBoxForm" && f.Visible)
@@ -91,7 +90,14 @@ namespace Nyx.Tests
 						f.Close();
 					}
 			};
-			msgTimer.Start();
+			t.Start();
+			return t;
+		}
+
+		private List<string> OnMessages()
+		{
+			List<string> texts = new List<string>();
+			msgTimer = CloseMessages(texts);
 			return texts;
 		}
 

@@ -4,9 +4,7 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
-using System.Windows.Forms;
 using Nyx;
 using Nyx.Classes;
 using NyxSettings;
@@ -96,22 +94,13 @@ namespace Nyx.Tests
 			Assert.True(dbh.FillDT("SELECT CONNECTION_ID()", ref dt));
 			Assert.True(other.ExecuteNonQuery("KILL " + dt.Rows[0][0]));
 			List<string> shown = new List<string>();
-			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer() { Interval = 50 };
-			t.Tick += delegate
-			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToArray())
-				{
-					shown.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-					f.Close();
-				}
-			};
-			t.Start();
+			System.Windows.Forms.Timer t = MainWindowTests.CloseMessages(shown);
 			string result = "aborted";
 			Thread window = new Thread(delegate() { result = dbh.ExecuteNonQuery("SELECT 1") + " " + (dbh.ErrExc != null); });
 			window.Start();
 			while (window.IsAlive)
 			{
-				Application.DoEvents();
+				System.Windows.Forms.Application.DoEvents();
 				Thread.Sleep(20);
 			}
 			t.Stop();
