@@ -296,13 +296,13 @@ namespace Nyx.Classes
                     {
                         if (addSchema)
                         {
-                            string schemeName = dbh.GetValue(1).ToString();
+                            string schemaName = dbh.GetValue(1).ToString();
                             // Views in the schema whose name matches NyxMain.DBName are listed
                             // bare; others become "schema.view". For example, reporting.v_sales is
                             // listed as "reporting.v_sales".
-                            if (schemeName != NyxMain.DBName)
+                            if (schemaName != NyxMain.DBName)
                             {
-                                qViews.Enqueue(string.Format(NyxMain.NyxCI, "{0}.{1}", schemeName, dbh.GetValue(0).ToString()));
+                                qViews.Enqueue(string.Format(NyxMain.NyxCI, "{0}.{1}", schemaName, dbh.GetValue(0).ToString()));
                             }
                             else
                             {
@@ -524,10 +524,10 @@ namespace Nyx.Classes
                     // GetViews may return PostgreSQL names as "schema.view". The prefix is removed
                     // because the detail query takes the bare view name. A dot at index 0 is left
                     // as it is, because of the > 0 check.
-                    int schemaIncl = view.IndexOf('.');
-                    if (schemaIncl > 0)
+                    int dotIndex = view.IndexOf('.');
+                    if (dotIndex > 0)
                     {
-                        view = view.Substring(schemaIncl + 1);
+                        view = view.Substring(dotIndex + 1);
                     }
 
                     if (dbh.ExecuteReader(string.Format(NyxMain.NyxCI, query, new object[] { view })))
@@ -750,9 +750,9 @@ namespace Nyx.Classes
             string query = string.Empty;
             qTables = new Queue<string>();
             bool addSchema = false;
-            // Set to true when the version digit is 5 or more; it then switches the read loop to
-            // the BASE TABLE filter.
-            bool oldVersion = false;
+            // Set for MySQL 5 and later, whose table list holds views too; the read loop then keeps
+            // only rows of type BASE TABLE.
+            bool baseTablesOnly = false;
 
             switch (this.dbType)
             {
@@ -782,7 +782,7 @@ namespace Nyx.Classes
                     // MySQL 5 and later also lists views here, so only base tables are taken
                     if (int.TryParse(NyxMain.DBVersion.Substring(7, 1), out version) && version >= 5)
                     {
-                        oldVersion = true;
+                        baseTablesOnly = true;
                     }
 
                     query = string.Format(NyxMain.NyxCI, dbh.GetQuery(DBHelper.EnumGetQueryType.UserTables),
@@ -803,7 +803,7 @@ namespace Nyx.Classes
                 {
                     while (dbh.Read())
                     {
-                        if (oldVersion)
+                        if (baseTablesOnly)
                         {
                             // Column 1 is the table type; the comparison is upper-cased, so "base
                             // table" also matches.
@@ -816,13 +816,13 @@ namespace Nyx.Classes
                         {
                             if (addSchema)
                             {
-                                string schemeName = dbh.GetValue(1).ToString();
+                                string schemaName = dbh.GetValue(1).ToString();
                                 // Same rule as for views: tables in the schema matching
                                 // NyxMain.DBName stay bare, and others are listed as
                                 // "schema.table".
-                                if (schemeName != NyxMain.DBName)
+                                if (schemaName != NyxMain.DBName)
                                 {
-                                    qTables.Enqueue(schemeName + "." + dbh.GetValue(0).ToString());
+                                    qTables.Enqueue(schemaName + "." + dbh.GetValue(0).ToString());
                                 }
                                 else
                                 {
@@ -1690,20 +1690,13 @@ namespace Nyx.Classes
                     return false;
             }
 
-            string[] combTables = new string[qTables.Count + qViews.Count];
-
-            int i = 0;
             foreach (string item in qTables)
             {
-                combTables[i] = item;
                 lpo.Add(new PreviewObject(item, "Table"));
-                i++;
             }
             foreach (string item in qViews)
             {
-                combTables[i] = item;
                 lpo.Add(new PreviewObject(item, "View"));
-                i++;
             }
 
             // Tables and views are interleaved by name. The sort uses string.CompareTo, which is
@@ -1740,11 +1733,9 @@ namespace Nyx.Classes
                     // With no result row, rowCnt stays 0 and the method goes on.
                     if (dbh.Read())
                     {
-                        string tmp = dbh.GetValue(0).ToString();
-
                         // A count that does not fit in an int, such as more than 2147483647 rows,
                         // fails the whole call.
-                        if (!int.TryParse(tmp, out rowCnt))
+                        if (!int.TryParse(dbh.GetValue(0).ToString(), out rowCnt))
                         {
                             errExc = new DBException(GuiHelper.GetResourceMsg("PreviewDataRetrieveErr"), dbh.ErrExc);
 
@@ -1916,7 +1907,7 @@ namespace Nyx.Classes
             dsData = new DataSet("Preview");
             dsData.Locale = NyxMain.NyxCI;
             
-            int newStart;
+            int rowEnd;
             string queryFields = string.Empty;
             string queryOrder = string.Empty;
 
@@ -1925,7 +1916,7 @@ namespace Nyx.Classes
                 case NyxSettings.DBType.ORACLE:
                     // The upper bound of the page. BETWEEN is inclusive and rownum1 starts at 1,
                     // so RowStart 20 with 10 rows per page covers rownum1 values 21 to 30.
-                    newStart = prvQry.RowStart + prvQry.RowsPerPage;
+                    rowEnd = prvQry.RowStart + prvQry.RowsPerPage;
 
                     // user_tab_columns covers only the current user's tables, so a table from
                     // another schema yields no columns.
@@ -1969,7 +1960,7 @@ namespace Nyx.Classes
                     }
 
                     lastQuery = string.Format(NyxMain.NyxCI, "SELECT * FROM (SELECT ROW_NUMBER() OVER(ORDER BY {0}) rownum1,{1} FROM {2}) WHERE rownum1 BETWEEN {3} AND {4}",
-                        new object[] { queryOrder, queryFields, prvQry.Table, prvQry.RowStart + 1, newStart });
+                        new object[] { queryOrder, queryFields, prvQry.Table, prvQry.RowStart + 1, rowEnd });
                     if (dbh.FillDS(lastQuery, ref dsData))
                     {
                         // Oracle reports the unquoted alias rownum1 in upper case. The helper
@@ -2001,8 +1992,6 @@ namespace Nyx.Classes
                     
                     break;
                 case NyxSettings.DBType.MSSQL:
-                    newStart = prvQry.RowStart + prvQry.RowsPerPage;
-
                     // Column 3 of the sp_columns result is the column name; the first one becomes
                     // the key used for paging.
                     lastQuery = string.Format(NyxMain.NyxCI, "exec sp_columns {0}", new object[] { prvQry.Table});
@@ -2101,10 +2090,10 @@ namespace Nyx.Classes
                             intVal = 0;
                             if (int.TryParse(dbh.GetValue(6).ToString(), out intVal))
                             {
-                                int intVal1 = 0;
-                                if (int.TryParse(dbh.GetValue(8).ToString(), out intVal1))
+                                int indexLength = 0;
+                                if (int.TryParse(dbh.GetValue(8).ToString(), out indexLength))
                                 {
-                                    intVal += intVal1;
+                                    intVal += indexLength;
                                 }
 
                                 // Columns 6 and 8 are summed and converted to kilobytes by integer
