@@ -552,21 +552,21 @@ namespace Nyx
                     fieldnode.ToolTipText = String.Format(NyxMain.NyxCI,
                         "Index: {0}" + "\n" + "Name: {1}" + "\n" + "Type: {2}" + "\n" +
                         "Length: {3}" + "\n" + "Precision: {4}",
-                        strTblDesc.HasIndex, strTblDesc.Name, strTblDesc.Type, strTblDesc.Lenght,
+                        strTblDesc.HasIndex, strTblDesc.Name, strTblDesc.Type, strTblDesc.Length,
                         strTblDesc.Precision);
                     break;
                 case NyxSettings.DBType.MSSQL:
                     fieldnode.ToolTipText = String.Format(NyxMain.NyxCI,
                         "Index: {0}" + "\n" + "Name: {1}" + "\n" + "Type: {2}" + "\n" +
                         "Length: {3}" + "\n" + "Precision: {4}" + "\n" + "IsNullable: {5}",
-                        strTblDesc.HasIndex, strTblDesc.Name, strTblDesc.Type, strTblDesc.Lenght,
+                        strTblDesc.HasIndex, strTblDesc.Name, strTblDesc.Type, strTblDesc.Length,
                         strTblDesc.Precision, strTblDesc.Null);
                     break;
                 case NyxSettings.DBType.POSTGRESQL:
                     fieldnode.ToolTipText = String.Format(NyxMain.NyxCI,
                         "Index: {0}" + "\n" + "Name: {1}" + "\n" + "Type: {2}" + "\n" + "Length: {3}" +
                         "\n" + "Var. Length: {4}" + "\n" + "NotNull: {5}",
-                        strTblDesc.HasIndex, strTblDesc.Name, strTblDesc.Type, strTblDesc.Lenght,
+                        strTblDesc.HasIndex, strTblDesc.Name, strTblDesc.Type, strTblDesc.Length,
                         strTblDesc.Precision, strTblDesc.Null);
                     break;
             }

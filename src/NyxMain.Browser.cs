@@ -179,7 +179,7 @@ namespace Nyx
 				foreach (TableDetails td in (Queue<TableDetails>)strThrReturn.Data1)
 					_lvTableDesc.Items.Add(GuiHelper.BuildListViewItem(dbType == DBType.MYSQL
 						? new string[] { td.HasIndex, td.Name, td.Type, td.Null, td.DefaultValue, td.Extra, td.Collation, td.Comment }
-						: new string[] { td.HasIndex, td.Name, td.Type, td.Lenght, td.Precision, td.Null, td.DefaultValue }));
+						: new string[] { td.HasIndex, td.Name, td.Type, td.Length, td.Precision, td.Null, td.DefaultValue }));
 			if (strThrReturn.Data2 != null)
 				foreach (IndexDetails id in (Queue<IndexDetails>)strThrReturn.Data2)
 				{

@@ -959,9 +959,7 @@ namespace Nyx.Classes
                                 td.Name = idxColName;
                                 td.HasIndex = hasIndexStr;
                                 td.Type = dbh.GetValue(1).ToString();
-                                // The property is spelled Lenght in TableDetails and is used as it
-                                // stands.
-                                td.Lenght = dbh.GetValue(2).ToString();
+                                td.Length = dbh.GetValue(2).ToString();
                                 td.Precision = dbh.GetValue(3).ToString();
 
                                 qTableDetails.Enqueue(td);
@@ -1177,7 +1175,7 @@ namespace Nyx.Classes
                                 td.Name = idxColName;
                                 td.HasIndex = hasIndexStr;
                                 td.Type = dbh.GetValue(5).ToString();
-                                td.Lenght = dbh.GetValue(7).ToString();
+                                td.Length = dbh.GetValue(7).ToString();
                                 td.Precision = dbh.GetValue(6).ToString();
                                 td.Null = dbh.GetValue(17).ToString();
 
@@ -1226,7 +1224,7 @@ namespace Nyx.Classes
                                 td.Name = idxColName;
                                 td.HasIndex = hasIndexStr;
                                 td.Type = dbh.GetValue(2).ToString();
-                                td.Lenght = dbh.GetValue(3).ToString();
+                                td.Length = dbh.GetValue(3).ToString();
                                 td.Precision = dbh.GetValue(4).ToString();
                                 td.Null = dbh.GetValue(5).ToString();
                                 td.DefaultValue = dbh.GetValue(6).ToString();

@@ -51,7 +51,7 @@ namespace Nyx.Classes
 		public string Collation { get; set; }
 		public string Comment { get; set; }
 		public string HasIndex { get; set; }
-		public string Lenght { get; set; }
+		public string Length { get; set; }
 		public string Precision { get; set; }
 	}
 

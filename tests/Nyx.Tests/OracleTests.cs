@@ -62,7 +62,7 @@ namespace Nyx.Tests
 			Assert.True(dbm.GetTableDetails("ORCL_T", out qTd, dbh));
 			Assert.Equal(new[] { "ID", "NAME", "AMOUNT", "NOTE" }, qTd.Select(td => td.Name));
 			Assert.Equal(new[] { "P U", "I U", "I ", "I " }, qTd.Select(td => td.HasIndex));
-			Assert.Equal("40", qTd.ElementAt(1).Lenght);
+			Assert.Equal("40", qTd.ElementAt(1).Length);
 			Assert.Equal("10", qTd.ElementAt(2).Precision);
 		}
 

@@ -62,7 +62,7 @@ namespace Nyx.Tests
 			Assert.True(dbm.GetTableDetails("pgt_item", out qtd, dbh));
 			Assert.Equal("id name qty", string.Join(" ", qtd.Select(t => t.Name)));
 			TableDetails name = qtd.ElementAt(1);
-			Assert.Equal(new[] { "varchar", "-1", "24", "True", "'x'::character varying" }, new[] { name.Type, name.Lenght, name.Precision, name.Null, name.DefaultValue });
+			Assert.Equal(new[] { "varchar", "-1", "24", "True", "'x'::character varying" }, new[] { name.Type, name.Length, name.Precision, name.Null, name.DefaultValue });
 			// The first commit's PostgreSQL branch never reads the index columns, so no flags are set
 			Assert.All(qtd, t => Assert.Equal(string.Empty, t.HasIndex));
 
