@@ -158,13 +158,13 @@ namespace Nyx.Classes
         /// Decrypts a hex string
         /// </summary>
         /// <param name="input">The string to bte converted.</param>
-        /// <param name="encstr">The string variable receive the decrypted string</param>
+        /// <param name="strDecOut">The string variable receive the decrypted string</param>
         /// <returns>False if decryption failed, otherwise true</returns>
-        public bool DecryptString(string input, ref string encstr)
+        public bool DecryptString(string input, ref string strDecOut)
         {
             if (input.Length == 0)
             {
-                encstr = string.Empty;
+                strDecOut = string.Empty;
                 return true;
             }
 
@@ -174,29 +174,27 @@ namespace Nyx.Classes
             {
                 // Zu decodierendes String in ein Bytearray konvertiern
                 var btArray = new Byte[input.Length / 2];
-                byte byDataArray;
                 int i = 0;
                 int counter = 0;
                 while (i < input.Length && (i + 1) < input.Length)
                 {
-                    byDataArray = byte.Parse(
+                    btArray[counter] = byte.Parse(
                         input.Substring(i, 2), NumberStyles.AllowHexSpecifier, NyxMain.NyxCI); // radix of 16 = hex
-                    btArray[counter] = byDataArray;
                     counter++;
                     i = i + 2;
                 }
 
                 memstr = new MemoryStream(btArray);
                 cs = new CryptoStream(memstr, this.rij.CreateDecryptor(), CryptoStreamMode.Read);
-                var uenc = new Byte[btArray.Length];
-                cs.Read(uenc, 0, uenc.Length);
+                var decarr = new Byte[btArray.Length];
+                cs.Read(decarr, 0, decarr.Length);
 
                 // Ausgabe Festlegen
-                encstr = Encoding.Unicode.GetString(uenc).Replace("\0", ""); 
+                strDecOut = Encoding.Unicode.GetString(decarr).Replace("\0", ""); 
             }
             catch (FormatException)
             {
-                encstr = string.Empty;
+                strDecOut = string.Empty;
             }
             catch (CryptographicException errExc)
             {
