@@ -658,7 +658,7 @@ namespace Nyx.Classes {
 				case NyxSettings.DBType.MYSQL: return dbhmysql.GetTimeSpan(index); break;
 				case NyxSettings.DBType.ORACLE: return dbhorcl.GetTimeSpan(index); break;
 			}
-			return new System.TimeSpan(0,0,0);
+			return System.TimeSpan.Zero;
 		}
 
 		public int GetValues(object[] values)

@@ -237,7 +237,7 @@ namespace Nyx.Classes
 			OdbcDataAdapter dbDtaAdpt = new OdbcDataAdapter();
 			// The select text must return the key columns for OdbcCommandBuilder to generate the
 			// INSERT, UPDATE and DELETE commands.
-			dbDtaAdpt.SelectCommand = new OdbcCommand(qry, dbCon);;
+			dbDtaAdpt.SelectCommand = new OdbcCommand(qry, dbCon);
 			OdbcCommandBuilder dbCmdBlr = new OdbcCommandBuilder(dbDtaAdpt);
 			
 			try {

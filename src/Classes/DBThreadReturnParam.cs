@@ -164,7 +164,7 @@ namespace Nyx.Classes
                 && struct1.gqString1 == struct2.gqString1
                 && struct1.gqString2 == struct2.gqString2
                 && struct1.gqString3 == struct2.gqString3
-                && (object)struct1.dbException == (object)struct2.dbException
+                && struct1.dbException == struct2.dbException
                 && struct1.thrAction == struct2.thrAction
                 && struct1.ds == struct2.ds
                 && struct1.query == struct2.query

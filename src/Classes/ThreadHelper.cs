@@ -57,8 +57,7 @@ namespace Nyx.Classes
 			strThrReturn.Data1 = strThrStart.Param1;
 			DBHelper dbH = strThrStart.Dbh;
 
-			// The call goes through strThrStart.Dbh, which is the same object as dbH.
-			if (!strThrStart.Dbh.ExecuteNonQuery(strThrStart.Param1))
+			if (!dbH.ExecuteNonQuery(strThrStart.Param1))
 			{
 				strThrReturn.DBException = dbH.ErrExc;
 				return;
@@ -161,7 +160,7 @@ namespace Nyx.Classes
 
 			if (objAryValues[0])
 			{
-				Queue<string> q = new Queue<string>();
+				Queue<string> q;
 				if (dbm.GetTables(out q, true, strThrStart.Dbh))
 					strThrReturn.SetGQString1(q);
 				else
@@ -171,7 +170,7 @@ namespace Nyx.Classes
 			// holds the first error.
 			if (objAryValues[1] && strThrReturn.DBException == null)
 			{
-				Queue<string> q = new Queue<string>();
+				Queue<string> q;
 				if (dbm.GetViews(out q, true, strThrStart.Dbh))
 					strThrReturn.SetGQString2(q);
 				else
@@ -179,7 +178,7 @@ namespace Nyx.Classes
 			}
 			if (objAryValues[2] && strThrReturn.DBException == null)
 			{
-				Queue<string> q = new Queue<string>();
+				Queue<string> q;
 				if (dbm.GetProcedures(out q, true, strThrStart.Dbh))
 					strThrReturn.SetGQString3(q);
 				else
@@ -194,7 +193,7 @@ namespace Nyx.Classes
 		/// <param name="strThrReturn">DBThreadReturnParam thread end parameter.</param>
 		public void GetTables(DBThreadStartParam strThrStart, ref DBThreadReturnParam strThrReturn)
 		{
-			Queue<string> q = new Queue<string>();
+			Queue<string> q;
 
 			if (dbm.GetTables(out q, ((bool)strThrStart.Obj), strThrStart.Dbh))
 				strThrReturn.SetGQString1(q);
@@ -233,9 +232,9 @@ namespace Nyx.Classes
 			else
 				strThrReturn.DBException = dbm.ErrExc;
 
-			Queue<IndexDetails> i;
-			if (dbm.GetIndexes(strThrStart.Param1, out i, strThrStart.Dbh))
-				strThrReturn.Data2 = i;
+			Queue<IndexDetails> indexes;
+			if (dbm.GetIndexes(strThrStart.Param1, out indexes, strThrStart.Dbh))
+				strThrReturn.Data2 = indexes;
 			else
 				strThrReturn.DBException = dbm.ErrExc;
 		}
@@ -279,7 +278,7 @@ namespace Nyx.Classes
 		/// <param name="strThrReturn">DBThreadReturnParam thread end parameter.</param>
 		public void GetViews(DBThreadStartParam strThrStart, ref DBThreadReturnParam strThrReturn)
 		{
-			Queue<string> q = new Queue<string>();
+			Queue<string> q;
 
 			if (dbm.GetViews(out q, ((bool)strThrStart.Obj), strThrStart.Dbh))
 				strThrReturn.SetGQString1(q);
@@ -309,7 +308,7 @@ namespace Nyx.Classes
 		/// <param name="strThrReturn">DBThreadReturnParam thread end parameter.</param>
 		public void GetProcedures(DBThreadStartParam strThrStart, ref DBThreadReturnParam strThrReturn)
 		{
-			Queue<string> q = new Queue<string>();
+			Queue<string> q;
 			if (dbm.GetProcedures(out q, ((bool)strThrStart.Obj), strThrStart.Dbh))
 				strThrReturn.SetGQString1(q);
 			else
@@ -338,7 +337,7 @@ namespace Nyx.Classes
 		/// <param name="strThrReturn">DBThreadReturnParam thread end parameter.</param>
 		public void GetTriggers(DBThreadStartParam strThrStart, ref DBThreadReturnParam strThrReturn)
 		{
-			Queue<string> q = new Queue<string>();
+			Queue<string> q;
 			
 			if (dbm.GetTriggers(out q, ((bool)strThrStart.Obj), strThrStart.Dbh))
 				strThrReturn.SetGQString1(q);
