@@ -163,7 +163,7 @@ namespace Nyx
         }
         /// <param name="listview"></param>
         /// <param name="lvAction"></param>
-        public static void ListViewSelectededState(ListView listview, EnumLVSelection lvAction)
+        public static void ListViewSelectedState(ListView listview, EnumLVSelection lvAction)
         {
             if (listview == null)
                 throw new ArgumentNullException("listview", GuiHelper.GetResourceMsg("ArgumentNull"));
@@ -454,7 +454,6 @@ namespace Nyx
 
             filter = filter.ToUpper(NyxMain.NyxCI);
             Collection<PreviewObject> result = new Collection<PreviewObject>();
-            PreviewObject po;
 
             foreach (PreviewObject item in lpo)
             {
@@ -462,8 +461,7 @@ namespace Nyx
                 // ToUpper.
                 if (item.Name.ToUpper(NyxMain.NyxCI).Contains(filter))
                 {
-                    po = item;
-                    result.Add(po);
+                    result.Add(item);
                 }
             }
 
@@ -642,8 +640,6 @@ namespace Nyx
             /* ALTERNATING ROWS */
             dgvcelsty = new DataGridViewCellStyle();
 
-            
-            color = Color.FromArgb(uaSett.DataGridSelBackColor);
             // Alternating rows get the same selection colours as normal rows, so a selected row
             // looks the same on either row type.
             dgvcelsty.SelectionForeColor = sfc;
@@ -673,8 +669,7 @@ namespace Nyx
             if (fontStr == null)
                 throw new ArgumentNullException("fontStr", GuiHelper.GetResourceMsg("ArgumentNull"));
 
-            string temp = fontStr.ToString();           
-            string[] fields = temp.Split(new char[] { ';' });
+            string[] fields = fontStr.Split(new char[] { ';' });
             if (fields.Length == 3)
             {
                 FontStyle fs;
@@ -1027,7 +1022,7 @@ namespace Nyx
             ColumnHeader lvchDescribeField = new ColumnHeader();
             ColumnHeader lvchDescribeType = new ColumnHeader();
             ColumnHeader lvchDescribeLength = new ColumnHeader();
-            ColumnHeader lvchDescribePrevLength = new ColumnHeader();
+            ColumnHeader lvchDescribeVarLength = new ColumnHeader();
             ColumnHeader lvchDescribeNotNull = new ColumnHeader();
             ColumnHeader lvchDescribeDefault = new ColumnHeader();
 
@@ -1048,10 +1043,10 @@ namespace Nyx
             lvchDescribeLength.Width = 75;
             lvchDescribeLength.Name = "length";
 
-            lvchDescribePrevLength.Text = GuiHelper.GetResourceMsg("GHLVVLength");
-            lvchDescribePrevLength.TextAlign = HorizontalAlignment.Right;
-            lvchDescribePrevLength.Width = 75;
-            lvchDescribePrevLength.Name = "varlength";
+            lvchDescribeVarLength.Text = GuiHelper.GetResourceMsg("GHLVVLength");
+            lvchDescribeVarLength.TextAlign = HorizontalAlignment.Right;
+            lvchDescribeVarLength.Width = 75;
+            lvchDescribeVarLength.Name = "varlength";
 
             lvchDescribeNotNull.Text = GuiHelper.GetResourceMsg("GHLVNotNull");
             lvchDescribeNotNull.Width = 75;
@@ -1066,7 +1061,7 @@ namespace Nyx
             // matching the PgSql tooltip order.
             lvTableDescribe.Columns.AddRange(new ColumnHeader[] { 
                 lvchDescribeIndex, lvchDescribeField, lvchDescribeType, lvchDescribeLength, 
-                lvchDescribePrevLength, lvchDescribeNotNull, lvchDescribeDefault});
+                lvchDescribeVarLength, lvchDescribeNotNull, lvchDescribeDefault});
 
             ColumnHeader lvchIndexDetailsIndex = new ColumnHeader();
             ColumnHeader lvchIndexDetailsPrimary = new ColumnHeader();

@@ -224,18 +224,18 @@ namespace Nyx.Classes
                 if (dtCells.Columns.Contains(colName) == false)
                     dtCells.Columns.Add(colName, dgvc.ValueType);
 
-                int cellIdx = dgvc.RowIndex; 
+                int rowIdx = dgvc.RowIndex; 
                 // Looks up an existing output row for this grid row, so that cells selected in the
                 // same grid row are merged into one table row. For example, cells (row 3, colA)
                 // and (row 3, colB) become one row instead of two.
-                DataRow[] drIdExist = dtCells.Select("origDGVIdx = '" + cellIdx + "'");
+                DataRow[] drIdExist = dtCells.Select("origDGVIdx = '" + rowIdx + "'");
                 if (drIdExist.Length > 0)
                 {
                         drIdExist[0][colName] = dgvc.Value;
                 } else {
 
                     DataRow drCells = dtCells.NewRow();
-                    drCells["origDGVIdx"] = cellIdx;  
+                    drCells["origDGVIdx"] = rowIdx;  
                     drCells[colName] = dgvc.Value;	
                     dtCells.Rows.Add(drCells);
                     // Commits each new row right away, so it is in a committed state before the
@@ -520,7 +520,7 @@ namespace Nyx.Classes
             string rows = string.Empty; 
 
             // init css-tag for every other line (zeilumbruch)
-            bool isaTableRow = false;
+            bool altRow = false;
             
             foreach (DataRow dr in dt.Rows)
             {
@@ -528,12 +528,12 @@ namespace Nyx.Classes
 
                 // Alternates rows between plain and the "crow" class, which gives every second row
                 // the grey background defined in the page style.
-                if (isaTableRow == false)
+                if (altRow == false)
                 {   newLine = "<tr>";
-                    isaTableRow = true;
+                    altRow = true;
                 } else {
                     newLine = "<tr class=\"crow\">";
-                    isaTableRow = false;
+                    altRow = false;
                 }
 
                 // add colums, their text encoded so that markup in the data shows as text
@@ -575,7 +575,7 @@ namespace Nyx.Classes
             // Pads only and never cuts. A value longer than the width, or any width of zero or
             // less, comes back unchanged.
             if (width > value.Length)
-                for (int addSpace = checked(width - value.Length), inc = 0; inc < addSpace; ++inc)
+                for (int addSpace = width - value.Length, inc = 0; inc < addSpace; ++inc)
                     value += " ";
 
             return value;
