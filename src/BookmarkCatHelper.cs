@@ -174,13 +174,13 @@ namespace Nyx {
             resources.ApplyResources(this._cbCats, "_cbCats");
             this._cbCats.Name = "_cbCats";
             this._btCancel.DialogResult = DialogResult.Cancel;
-            this._btCancel.Image = (Image)Resources.cancel;
+            this._btCancel.Image = Resources.cancel;
             resources.ApplyResources(this._btCancel, "_btCancel");
             this._btCancel.Name = "_btCancel";
             this._btCancel.UseVisualStyleBackColor = true;
             this._btOk.DialogResult = DialogResult.OK;
             resources.ApplyResources(this._btOk, "_btOk");
-            this._btOk.Image = (Image)Resources.accept;
+            this._btOk.Image = Resources.accept;
             this._btOk.Name = "_btOk";
             this._btOk.UseVisualStyleBackColor = true;
             base.AcceptButton = this._btOk;

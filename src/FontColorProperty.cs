@@ -222,14 +222,14 @@ namespace Nyx{
 				// One slot more than the profile count, because index 0 is reserved for "none" and
 				// the profile names fill slots 1 to Count; with 3 profiles the array has 4
 				// entries.
-				allProfiles = new string[checked(NyxMain.HTProfiles.Count+1)];
+				allProfiles = new string[NyxMain.HTProfiles.Count+1];
 
 				allProfiles[0] = "none";
                 
 				// Profile names appear in the table's enumeration order, which a hashtable does
 				// not keep sorted.
 				foreach(DictionaryEntry e in NyxMain.HTProfiles) {
-					allProfiles[checked(profileCount++)] = e.Key.ToString();
+					allProfiles[profileCount++] = e.Key.ToString();
 				}
 			}
             

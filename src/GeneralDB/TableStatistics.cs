@@ -249,7 +249,7 @@ namespace Nyx.GeneralDB {
 			var col = new DataGridViewTextBoxColumn();
 			switch (NyxMain.ConProfile.ProfileDBType) {
 				case DBType.MSSQL:
-					_dgResult.Columns[2].HeaderText = "DataSize/IndexSize";
+					TSize.HeaderText = "DataSize/IndexSize";
 					col.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
 					col.Width = 100;
 					col.HeaderText = "Unused/Reserved Space";

@@ -209,14 +209,14 @@ namespace Nyx.NyxOrcl
             if (this.dbh.ExecuteReader("SELECT name,value FROM v$parameter WHERE isdefault = 'TRUE' ORDER BY name ASC"))
             {
                 string name;
-                string defvalue;
+                string value;
                 while (this.dbh.Read())
                 {
                     name = this.dbh.GetValue(0).ToString();
-                    defvalue = this.dbh.GetValue(1).ToString();
+                    value = this.dbh.GetValue(1).ToString();
 
-                    this._lvDefault.Items.Add(GuiHelper.BuildListViewItem(name, defvalue));
-                    this.htDefault.Add(name, defvalue);
+                    this._lvDefault.Items.Add(GuiHelper.BuildListViewItem(name, value));
+                    this.htDefault.Add(name, value);
                 }
             }
             else
@@ -230,13 +230,13 @@ namespace Nyx.NyxOrcl
             if (this.dbh.ExecuteReader("SELECT name,value FROM v$parameter WHERE isdefault = 'FALSE' ORDER BY name ASC"))
             {
                 string name;
-                string defvalue;
+                string value;
                 while (this.dbh.Read())
                 {
                     name = this.dbh.GetValue(0).ToString();
-                    defvalue = this.dbh.GetValue(1).ToString();
-                    this._lvNonDefault.Items.Add(GuiHelper.BuildListViewItem(name, defvalue));
-                    this.htNonDefault.Add(name, defvalue);
+                    value = this.dbh.GetValue(1).ToString();
+                    this._lvNonDefault.Items.Add(GuiHelper.BuildListViewItem(name, value));
+                    this.htNonDefault.Add(name, value);
                 }
             }
             else
